@@ -1,0 +1,9 @@
+using DORVENEX.API.Models;
+using System.Threading.Tasks;
+
+namespace DORVENEX.API.Interfaces {
+    public interface IRestCustomerData {
+
+        Task<IRestResult<CustomerData>> GetCustomerData(string accessToken);
+    }
+}

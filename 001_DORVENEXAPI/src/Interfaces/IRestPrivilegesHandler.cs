@@ -1,0 +1,7 @@
+using DORVENEX.API.Models;
+
+namespace DORVENEX.API.Interfaces {
+    public interface IRestPrivilegesHandler {
+        void Handle(BaseApiModel apiModel);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DORVENEX.API.Models
+{
+    public class WishlistStatus : BaseStatus
+    {
+
+    }
+}

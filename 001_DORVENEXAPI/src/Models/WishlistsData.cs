@@ -1,0 +1,19 @@
+using DORVENEX.API.Interfaces;
+using Newtonsoft.Json;
+
+namespace DORVENEX.API.Models
+{
+    public class WishlistData : BaseApiModel
+    {
+        public WishlistStatus WishlistStatus { get; set; }
+
+        [JsonProperty("WishlistData")]
+        public Wishlist Wishlist { get; set; }
+    }
+
+    public class WishlistDataApiModel : WishlistData, IRestResult<WishlistData>
+    {
+        [JsonIgnore]
+        public WishlistData Data => this;
+    }
+}

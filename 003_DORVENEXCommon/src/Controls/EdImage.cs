@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace DORVENEX.Common.Controls
+{
+    public class EdImage : Image
+    {
+        public EdImage()
+        {
+        }
+    }
+}

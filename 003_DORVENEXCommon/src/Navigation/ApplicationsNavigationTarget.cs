@@ -1,0 +1,7 @@
+namespace DORVENEX.Common.Navigation
+{
+    public enum ApplicationsNavigationTarget
+    {
+        Youtube
+    }
+}

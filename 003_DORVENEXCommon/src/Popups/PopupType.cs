@@ -1,0 +1,11 @@
+namespace DORVENEX.Common.Popups
+{
+    public enum PopupType
+    {
+        EditProductQuantity,
+        QuickEditProductQuantity,
+        EditProductAttribute,
+        SyncBasket,
+        PushNotification
+    }
+}

@@ -1,0 +1,7 @@
+namespace DORVENEX.DAL.Entities
+{
+    public class AppSettingsEntity : BaseEntity
+    {
+        public bool IsPushNotificationEnabled { get; set; }        
+    }
+}

@@ -1,0 +1,10 @@
+using SQLite;
+
+namespace DORVENEX.DAL.Entities
+{
+    public abstract class BaseEntity
+    {
+        [PrimaryKey, AutoIncrement]
+        public long Id { get; set; }
+    }
+}

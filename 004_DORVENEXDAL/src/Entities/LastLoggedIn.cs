@@ -1,0 +1,7 @@
+namespace DORVENEX.DAL.Entities
+{
+    public class LastLoggedIn : BaseEntity
+    {
+        public long UserId { get; set; }
+    }
+}

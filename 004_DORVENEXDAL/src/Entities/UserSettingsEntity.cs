@@ -1,0 +1,8 @@
+namespace DORVENEX.DAL.Entities
+{
+    public class UserSettingsEntity : BaseEntity
+    {
+        public long UserId { get; set; }
+        public bool IsBasketDisclaimerShown { get; set; }
+    }
+}

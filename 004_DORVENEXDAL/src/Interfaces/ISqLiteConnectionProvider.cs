@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace DORVENEX.DAL.Interfaces
+{
+    public interface ISqLiteConnectionProvider
+    {
+        SQLiteConnection GetConnection();
+    }
+}
