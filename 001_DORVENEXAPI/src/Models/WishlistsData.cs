@@ -10,10 +10,4 @@ namespace DORVENEX.API.Models
         [JsonProperty("WishlistData")]
         public Wishlist Wishlist { get; set; }
     }
-
-    public class WishlistDataApiModel : WishlistData, IRestResult<WishlistData>
-    {
-        [JsonIgnore]
-        public WishlistData Data => this;
-    }
 }

@@ -6,6 +6,7 @@ namespace DORVENEX.API.Models
 {
     public class WishlistsDataApiModel:BaseApiModel, IRestResult<WishlistsData>
     {
+        [JsonProperty("WishlistsData")]
         public List<Wishlist> Wishlists { get; set; }
         public WishlistStatus WishlistStatus { get; set; }
         

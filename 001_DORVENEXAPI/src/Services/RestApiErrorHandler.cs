@@ -25,11 +25,11 @@ namespace DORVENEX.API.Services
 
         public Task Handle(HttpStatusCode statusCode)
         {
-            var errorType = ErrorType.None;
+            var errorType = ErrorType.General;
 
             int statusCodeValue = (int)statusCode;
             if (statusCodeValue / 100 == 5) // server errors
-                errorType = ErrorType.ServerError;
+                errorType = ErrorType.Server;
 
             return _errorService.ShowErrorPage(errorType);
         }
@@ -51,7 +51,7 @@ namespace DORVENEX.API.Services
                     if (!apiModel.CustomerStatus.IsSuccess)
                         return _errorService.ShowErrorMessage(apiModel.CustomerStatus.ErrorMessage, false);
 
-                    if (!apiModel.CustomerStatus.IsDoOrderAllowed && _privilegeService.Check(PrivilegeType.OrderingDisabledDialog))
+                    if (!apiModel.CustomerStatus.IsDoOrderAllowed && _privilegeService.Check(PrivilegeType.Basket))
                         return _errorService.ShowErrorMessage(apiModel.CustomerStatus.ErrorMessage, false);
                 }
             }

@@ -24,7 +24,7 @@ namespace DORVENEX.API.Services
 
         public async Task<Dictionary<string, List<string>>> GetTextInfo()
         {
-            var results = await _memoryCacheService.Retrieve(MemoryCacheKey.ProductInfoKeys, async () =>
+            var results = await _memoryCacheService.Retrieve(MemoryCacheKey.TextInfo, async () =>
             {
                 var url = _apiUrlProvider.GetUrl(GetTextInfoAction); 
                 var response = await _restService.Get<Dictionary<string, List<string>>>(url, null, true);

@@ -40,7 +40,7 @@ namespace DORVENEX.Common.Services
         {
             if (GetOnce(textKey) == null)
             {
-                _memoryCacheService.Remove(MemoryCacheKey.Texts);
+                _memoryCacheService.Remove(MemoryCacheKey.TextInfo);
             }
             return GetOnce(textKey) ?? new List<string>();
         }

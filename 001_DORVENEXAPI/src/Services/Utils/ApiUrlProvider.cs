@@ -6,13 +6,17 @@ namespace DORVENEX.API.Services.Utils
     public class ApiUrlProvider : IApiUrlProvider
     {
         private const string ViewActionParam = "ViewAction";
-        private const string UrlTemplate = "https://{0}/epages/Dorvenex.sf?ObjectPath=/Shops/Dorvenex&ViewAction={1}";
+        private const string UrlTemplate = "{0}://{1}/epages/Dorvenex.sf?ObjectPath=/Shops/Dorvenex&ViewAction={2}";
+        // The shop's address (scheme, host and port) can be set through this environment variable.
+        private const string ShopAddressSetting = "DORVENEX_SHOP_URL";
 
-        public string ApiHost => "www.webshop.example";
+        private static Uri ShopAddress => new Uri(Environment.GetEnvironmentVariable(ShopAddressSetting) ?? "https://www.webshop.example");
+
+        public string ApiHost => ShopAddress.Authority;
 
         public string GetUrl(string viewAction)
         {
-            return string.Format(UrlTemplate, ApiHost, viewAction);
+            return string.Format(UrlTemplate, ShopAddress.Scheme, ApiHost, viewAction);
         }
 
         public bool IsAction(string url, string viewAction)

@@ -118,7 +118,7 @@ namespace DORVENEX.API.Services.Utils
             {
                 if (!_connectivityService.IsAnyConnectionAvailable())
                 {
-                    await _restApiErrorHandler.ShowError(ErrorType.NoInternetConnection);
+                    await _restApiErrorHandler.ShowError(ErrorType.Connection);
                     return result;
                 }
 
@@ -149,7 +149,7 @@ namespace DORVENEX.API.Services.Utils
             }
             catch
             {
-                await _restApiErrorHandler.ShowError(ErrorType.Unknown);
+                await _restApiErrorHandler.ShowError(ErrorType.General);
                 return result;
             }
         }
