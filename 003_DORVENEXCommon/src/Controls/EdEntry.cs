@@ -6,6 +6,11 @@ namespace DORVENEX.Common.Controls
     {
         public EdEntry():base()
         {}
+
+        public void FocusEntry()
+        {
+            Focus();
+        }
     }
 
     public class BorderlessEntry : Entry

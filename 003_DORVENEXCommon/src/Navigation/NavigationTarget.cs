@@ -40,6 +40,8 @@ namespace DORVENEX.Common.Navigation
 
         ErrorPage,
 
-        BasketCheckout
+        BasketCheckout,
+
+        None
     }
 }

@@ -12,7 +12,7 @@ namespace DORVENEX.Common.Services
         {
             switch (navigationTarget)
             {
-                case ApplicationsNavigationTarget.DorvenexMediathekApp:
+                case ApplicationsNavigationTarget.Youtube:
                     Device.OpenUri(new Uri("https://www.youtube.com/user/examplechannel"));
                     break;
                 default:

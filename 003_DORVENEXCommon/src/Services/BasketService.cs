@@ -19,6 +19,7 @@ using DORVENEX.DAL.Entities;
 using Xamarin.Forms;
 using Basket = DORVENEX.Common.Models.Basket;
 using BasketProduct = DORVENEX.API.Models.BasketProduct;
+using Product = DORVENEX.Common.Models.Product;
 
 namespace DORVENEX.Common.Services
 {

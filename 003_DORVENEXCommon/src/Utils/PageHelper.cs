@@ -28,7 +28,7 @@ namespace DORVENEX.Common.Utils
             return mainPage;
         }
 
-        public static Page GetCurrentModal(Page currentPage)
+        public static Page GetCurrentModal(this Page currentPage)
         {
             // LastOrDefault gives the most recently pushed modal; with an empty stack the method
             // returns null.

@@ -37,7 +37,7 @@ namespace DORVENEX.Common.Utils
             return url.Contains(IsRedirectParam);
         }
 
-        public static bool IsEndOfBasketCheckoutUrl(string url)
+        public static bool IsEndOfBasketCheckoutUrl(this string url)
         {
             return url.Contains(FailedPaymentUrlPart);
         }

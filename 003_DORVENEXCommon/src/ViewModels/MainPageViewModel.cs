@@ -4,7 +4,6 @@
  */
 using DORVENEX.Base.Helpers;
 using DORVENEX.Common.Enums;
-using DORVENEX.Common.Exceptions;
 using DORVENEX.Common.Interfaces;
 using DORVENEX.Common.Interfaces.Data;
 using DORVENEX.Common.Interfaces.Services;

@@ -48,11 +48,11 @@ namespace DORVENEX.Common.ViewModels
             AddToBasketCommand = CommandFactory.Instance.Create(
                 AddToBasketAction,
                 AllowAddToBasket,
-                PrivilegeType.CanNavigate);
+                PrivilegeType.Basket);
             AddToWishListCommand = CommandFactory.Instance.Create(
                 AddToWishListAction,
                 AllowAddWishList,
-                PrivilegeType.RequireLogin);
+                PrivilegeType.Login);
         }
         
         #region Properties

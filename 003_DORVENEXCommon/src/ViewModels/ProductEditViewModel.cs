@@ -126,14 +126,14 @@ namespace DORVENEX.Common.ViewModels
                     product.IsQuantityChanging = true;
                     if (quickChange)
                     {
-                        await _popupService.ShowCustomPopup(PopupType.QuickChangeQuantity, viewModel, () =>
+                        await _popupService.ShowCustomPopup(PopupType.QuickEditProductQuantity, viewModel, () =>
                         {
                             product.IsQuantityChanging = false;
                         });
                     }
                     else
                     {
-                        await _popupService.ShowPopup(PopupType.EditProduct, viewModel, () =>
+                        await _popupService.ShowPopup(PopupType.EditProductQuantity, viewModel, () =>
                         {
                             product.IsQuantityChanging = false;
                         });

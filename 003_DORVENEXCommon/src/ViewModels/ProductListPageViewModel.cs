@@ -3,7 +3,6 @@
  * each appearing, BusyAction fetches the sort orders if they are missing and builds the list URL
  * from the category URL and those sort orders.
  */
-using DORVENEX.Common.Exceptions;
 using DORVENEX.Common.Interfaces.Data;
 using DORVENEX.Common.Interfaces.Services;
 using DORVENEX.Common.Models;

@@ -8,7 +8,7 @@ namespace DORVENEX.Common.Utils.Extensions
 {
     public static class CommandExtension
     {
-        public static void ExecuteIfPossible(this ICommand command, object parameter)
+        public static void ExecuteIfPossible(this ICommand command, object parameter = null)
         {
             if (command != null && command.CanExecute(parameter))
             {

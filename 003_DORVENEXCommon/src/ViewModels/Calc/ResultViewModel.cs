@@ -41,8 +41,8 @@ namespace DORVENEX.Common.ViewModels.Calc
 			_productEditViewModel = productEditViewModel;
 			_productEditViewModel.SetHost(this);
 
-			AddToBasketCommand = CommandFactory.Instance.Create(AddToBasket, AllowAddToBasket, PrivilegeType.ELEMENT_BASKET);
-			AddToWishlistCommand = CommandFactory.Instance.Create(AddToWishlist, AllowAddWishList, PrivilegeType.ELEMENT_WISHLIST);
+			AddToBasketCommand = CommandFactory.Instance.Create(AddToBasket, AllowAddToBasket, PrivilegeType.Basket);
+			AddToWishlistCommand = CommandFactory.Instance.Create(AddToWishlist, AllowAddWishList, PrivilegeType.Wishlist);
 		}
 
 		public ICommand AddToBasketCommand { get; private set; }

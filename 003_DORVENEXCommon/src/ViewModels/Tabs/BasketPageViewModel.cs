@@ -130,7 +130,7 @@ namespace DORVENEX.Common.ViewModels.Tabs
 		{
 			switch (productEditActionParam.ActionType)
 			{
-				case ProductEditActionType.Remove:
+				case ProductEditActionType.Removed:
 					await BusyAction(() => _basketService.Remove(productEditActionParam.Product, UpdateBasketInformation));
 					break;
 				case ProductEditActionType.QuantityChanged:
@@ -215,9 +215,9 @@ namespace DORVENEX.Common.ViewModels.Tabs
 			Products = new ObservableCollection<Product>();
 
 			LogInCommand = CommandFactory.Instance.Create(() => LogInAction());
-			GoToCheckoutCommand = CommandFactory.Instance.Create(() => GoToCheckout(), () => IsLoggedIn, privilege: PrivilegeType.CheckOut);
+			GoToCheckoutCommand = CommandFactory.Instance.Create(() => GoToCheckout(), () => IsLoggedIn, executeOnPrivilege: PrivilegeType.Checkout);
 			GoToProductsCommand = CommandFactory.Instance.Create(() => DisplayTab(TabType.Products));
-			EditCommand = CommandFactory.Instance.Create(() => DisplayEditOptions(), () => IsLoggedIn && !IsEmpty, privilege: PrivilegeType.UpdateWishList);
+			EditCommand = CommandFactory.Instance.Create(() => DisplayEditOptions(), () => IsLoggedIn && !IsEmpty, executeOnPrivilege: PrivilegeType.Basket);
 
 			Title = Strings.Resources.BasketPageTitle;
 
@@ -276,7 +276,7 @@ namespace DORVENEX.Common.ViewModels.Tabs
 		private async Task NavigateToCheckOut(Basket basket)
 		{
 			await UpdateBasketInformation(basket);
-			await NavigationService.NavigateToModal(NavigationTarget.BasketCheckout, param: basket.CheckoutUrl);
+			await NavigationService.NavigateToModal(NavigationTarget.BasketCheckout, parameter: basket.CheckoutUrl);
 		}
 
 		private Task UpdateBasketInformation(Basket basket)

@@ -23,8 +23,8 @@ namespace DORVENEX.Common.ViewModels.Tabs
             _restUrlsProvider = restUrlsProvider;
             _searchViewModel = searchViewModel;
             _userService = userService;
-            ScannerCommand = CommandFactory.Instance.Create(() => NavigationService.NavigateToModal(NavigationTarget.BarcodeScanner), null, PrivilegeType.ELEMENT_SCANNER);
-            CalculatorCommand = CommandFactory.Instance.Create(() => NavigationService.NavigateToModal(NavigationTarget.CalculatorHome), null, PrivilegeType.ELEMENT_CALCULATOR);
+            ScannerCommand = CommandFactory.Instance.Create(() => NavigationService.NavigateToModal(NavigationTarget.BarcodeScanner), null, PrivilegeType.Scanner);
+            CalculatorCommand = CommandFactory.Instance.Create(() => NavigationService.NavigateToModal(NavigationTarget.CalculatorHome), null, PrivilegeType.Calculator);
             Title = Resources.HomePageTitle; //HomePage is also webpage therefore we need to specify fallback title
         }
 

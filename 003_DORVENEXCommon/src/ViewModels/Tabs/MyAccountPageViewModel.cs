@@ -159,7 +159,7 @@ namespace DORVENEX.Common.ViewModels.Tabs
         /// property, which makes bindings re-read it, so the service can hand back a different
         /// image later.
         /// </summary>
-        public ImageSource MyAccountBackgroundImage => _backgroundImageService.GetBackgroundImage(ImageType.Group, DefaultMyAccountBackgroundImage, () => OnPropertyChanged(nameof(MyAccountBackgroundImage)));
+        public ImageSource MyAccountBackgroundImage => _backgroundImageService.GetBackgroundImage(ImageType.MyAccount, DefaultMyAccountBackgroundImage, () => OnPropertyChanged(nameof(MyAccountBackgroundImage)));
 
         const string DefaultMyAccountBackgroundImage = "account_bg";
 

@@ -17,8 +17,8 @@ namespace DORVENEX.Common.ViewModels.Tabs
 			_searchViewModel = searchViewModel;
 
 			SearchCommand = CommandFactory.Instance.Create<string>(keyword => _searchService.Search(keyword));
-			ScannerCommand = CommandFactory.Instance.Create(() => NavigationService.NavigateToModal(NavigationTarget.BarcodeScanner), privilege: PrivilegeType.ProductSearch);
-			CalculatorCommand = CommandFactory.Instance.Create(() => NavigationService.NavigateToModal(NavigationTarget.CalculatorHome), privilege: PrivilegeType.Calculator);
+			ScannerCommand = CommandFactory.Instance.Create(() => NavigationService.NavigateToModal(NavigationTarget.BarcodeScanner), executeOnPrivilege: PrivilegeType.Scanner);
+			CalculatorCommand = CommandFactory.Instance.Create(() => NavigationService.NavigateToModal(NavigationTarget.CalculatorHome), executeOnPrivilege: PrivilegeType.Calculator);
 			Title = Strings.Resources.CategoryPageTitle;
 		}
 

@@ -18,12 +18,12 @@ namespace DORVENEX.Common.ViewModels.Tabs
 	{
 		protected override ICommand CreateNewWishListCommand()
 		{
-			return CommandFactory.Instance.Create(CreateNewWishList, privilege: PrivilegeType.Heart);
+			return CommandFactory.Instance.Create(CreateNewWishList, executeOnPrivilege: PrivilegeType.Wishlist);
 		}
 
 		protected override ICommand CreateSelectCommand()
 		{
-			return CommandFactory.Instance.Create<Models.Wishlist>(wishlist => SelectAction(wishlist), privilege: PrivilegeType.Heart);
+			return CommandFactory.Instance.Create<Models.Wishlist>(wishlist => SelectAction(wishlist), executeOnPrivilege: PrivilegeType.Wishlist);
 		}
 
 		public WishlistPageViewModel(IDialogService dialogService, IPopupService popupService,
@@ -35,7 +35,7 @@ namespace DORVENEX.Common.ViewModels.Tabs
 			_basketService = basketService;
 			_errorService = errorService;
 
-			EditCommand = CommandFactory.Instance.Create(() => IsInEdit = !IsInEdit, privilege: PrivilegeType.Heart);
+			EditCommand = CommandFactory.Instance.Create(() => IsInEdit = !IsInEdit, executeOnPrivilege: PrivilegeType.Wishlist);
 
 			Title = Resources.WishlistPageTitle;
 		}

@@ -57,7 +57,7 @@ namespace DORVENEX.Common.ViewModels.Wishlist
             IsEmpty = false;
             ProductsLoaded = false;
 
-            AddAllToBasketCommand = CommandFactory.Instance.Create(AddAllToBasketAction, AllowAddToBasket,PrivilegeType.OrderSingleItem);
+            AddAllToBasketCommand = CommandFactory.Instance.Create(AddAllToBasketAction, AllowAddToBasket,PrivilegeType.Basket);
             EditCommand = CommandFactory.Instance.Create(() => { IsInEdit = !IsInEdit; });
             GoToProductsCommand = CommandFactory.Instance.Create(() => { DisplayTab(TabType.Products); });
 
@@ -84,7 +84,7 @@ namespace DORVENEX.Common.ViewModels.Wishlist
 
         public NoDataViewModel NoDataModel { get; }
 
-        public bool CanShowProductOptions => IsInEdit || _privilegeService.Check(PrivilegeType.OrderSingleItem);
+        public bool CanShowProductOptions => IsInEdit || _privilegeService.Check(PrivilegeType.Basket);
 
         public bool IsEmpty { get; private set; }
 
@@ -141,7 +141,7 @@ namespace DORVENEX.Common.ViewModels.Wishlist
         {
             switch (productEditActionParam.ActionType)
             {
-                case ProductEditActionType.RemoveFromWishlist:
+                case ProductEditActionType.Removed:
                     await BusyAction(() => _wishlistService.RemoveFromWishList(Parameter, productEditActionParam.Product, WishlistLoaded));
                     break;
 

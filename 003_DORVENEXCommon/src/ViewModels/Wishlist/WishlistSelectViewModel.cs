@@ -31,12 +31,12 @@ namespace DORVENEX.Common.ViewModels.Wishlist
 
         protected override ICommand CreateNewWishListCommand()
         {
-            return CommandFactory.Instance.Create(CreateWishlistAction, privilege: PrivilegeType.Error);
+            return CommandFactory.Instance.Create(CreateWishlistAction, executeOnPrivilege: PrivilegeType.Wishlist);
         }
 
         protected override ICommand CreateSelectCommand()
         {
-            return CommandFactory.Instance.Create<Models.Wishlist>(SelectAction, privilege: PrivilegeType.Error);
+            return CommandFactory.Instance.Create<Models.Wishlist>(SelectAction, executeOnPrivilege: PrivilegeType.Wishlist);
         }
 
 
@@ -69,7 +69,7 @@ namespace DORVENEX.Common.ViewModels.Wishlist
             return this.WishlistService
                 .CreateWishList(
                     this.SelectAction,
-                    includeListAsFavouriteWhenCreating: false);
+                    showToast: false);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace DORVENEX.Common.Views.Popups
             ChangeCommand =
                 CommandFactory.Instance.Create(
                     () => ChangeAction(),
-                    privilegeType: PrivilegeType.None);
+                    executeOnPrivilege: PrivilegeType.None);
 
             InitializeComponent();
 

@@ -1,0 +1,11 @@
+namespace DORVENEX.Common.Enums
+{
+    public enum MyAccountOptionType
+    {
+        Navigation,
+        ApplicationNavigation,
+        Setup,
+        Command,
+        GroupHeader
+    }
+}

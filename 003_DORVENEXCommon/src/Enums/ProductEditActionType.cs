@@ -1,0 +1,9 @@
+namespace DORVENEX.Common.Enums
+{
+    public enum ProductEditActionType
+    {
+        QuantityChanged,
+        Removed,
+        AttributeChanged
+    }
+}

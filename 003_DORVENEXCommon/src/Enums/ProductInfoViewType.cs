@@ -1,0 +1,10 @@
+namespace DORVENEX.Common.Enums
+{
+    public enum ProductInfoViewType
+    {
+        PopUp,
+        Basket,
+        WishList,
+        Calculator
+    }
+}

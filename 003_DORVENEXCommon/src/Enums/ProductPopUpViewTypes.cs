@@ -1,0 +1,9 @@
+namespace DORVENEX.Common.Enums
+{
+    public enum ProductPopUpViewTypes
+    {
+        ProductDetailPopUp,
+        BasketPopUp,
+        CalculatorPopUp
+    }
+}

@@ -1,0 +1,12 @@
+namespace DORVENEX.Common.Enums
+{
+    /// <summary>
+    /// Keys of the shop's text infos.
+    /// </summary>
+    public enum TextType
+    {
+        BasketInfo,
+        LoginHomeInfo,
+        CancelPaymentMessage
+    }
+}

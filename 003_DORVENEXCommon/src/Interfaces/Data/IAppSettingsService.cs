@@ -1,0 +1,7 @@
+namespace DORVENEX.Common.Interfaces.Data
+{
+    public interface IAppSettingsService
+    {
+        bool IsPushNotificationEnabled { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DORVENEX.Common.Interfaces.Data
+{
+    public interface IUserSettingsService
+    {
+        bool IsBasketDisclaimerShown { get; set; }
+    }
+}

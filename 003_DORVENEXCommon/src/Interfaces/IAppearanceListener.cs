@@ -1,0 +1,7 @@
+namespace DORVENEX.Common.Interfaces
+{
+    public interface IAppearanceListener
+    {
+        void AppearingChanged(bool appeared);
+    }
+}

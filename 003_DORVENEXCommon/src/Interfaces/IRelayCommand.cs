@@ -1,0 +1,9 @@
+using System.Windows.Input;
+
+namespace DORVENEX.Common.Interfaces
+{
+    public interface IRelayCommand : ICommand
+    {
+        void RaiseCanExecuteChanged();
+    }
+}

@@ -1,0 +1,10 @@
+namespace DORVENEX.Common.Interfaces.Services
+{
+    /// <summary>
+    /// The web views' cookie store.
+    /// </summary>
+    public interface ICookieManager
+    {
+        void RemoveCookies(string url);
+    }
+}
