@@ -1,9 +1,10 @@
 using Android.Graphics.Drawables;
 using Android.Support.V7.Widget;
 using DORVENEX.Common.Views;
-using Xamarin.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android.AppCompat;
+
+[assembly: ExportRenderer(typeof(BaseNavigationPage), typeof(DORVENEX.Droid.Renderers.BaseNavigationPageRenderer))]
 
 namespace DORVENEX.Droid.Renderers
 {

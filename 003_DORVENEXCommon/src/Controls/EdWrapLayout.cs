@@ -30,7 +30,7 @@ namespace DORVENEX.Common.Controls
 					var itemWidth = t.Item2.Width + extraX;
 					var rect = new Rectangle(left, t.Item2.Y + y, itemWidth, t.Item2.Height);
 					left = left + itemWidth + Spacing;
-					Layout.LayoutChildIntoBoundingRegion(t.Item1, rect);
+					Xamarin.Forms.Layout.LayoutChildIntoBoundingRegion(t.Item1, rect);
 				}
 			}
 		}

@@ -20,6 +20,7 @@ using Xamarin.Forms;
 using Basket = DORVENEX.Common.Models.Basket;
 using BasketProduct = DORVENEX.API.Models.BasketProduct;
 using Product = DORVENEX.Common.Models.Product;
+using TextType = DORVENEX.Common.Enums.TextType;
 
 namespace DORVENEX.Common.Services
 {

@@ -10,6 +10,7 @@ using DORVENEX.Common.Utils;
 using Xamarin.Forms;
 using DORVENEX.Common.Enums;
 using DORVENEX.Common.Navigation;
+using TextType = DORVENEX.Common.Enums.TextType;
 
 namespace DORVENEX.Common.ViewModels
 {

@@ -76,7 +76,7 @@ namespace DORVENEX.Common.ViewModels
 
         private async Task ChangeAttribute(Product product, string caption)
         {
-            List<string> attributes = new List<string>(){"Red","Green","Blue"};
+            List<object> attributes = new List<object>(){"Red","Green","Blue"};
             
             await _popupService.ShowPopup(PopupType.EditProductAttribute, new EditProductAttributeViewModel()
             {

@@ -65,11 +65,11 @@ namespace DORVENEX.Common.Views
                 }
             };
 
-            SetBinding(OnScannedCommandProperty, nameof(OnScannedCommand));
-            SetBinding(ScanningDelayProperty, nameof(ScanningDelay));
-            SetBinding(IsScannerClosedProperty, nameof(IsScannerClosed), BindingMode.TwoWay);
+            this.SetBinding(OnScannedCommandProperty, nameof(OnScannedCommand));
+            this.SetBinding(ScanningDelayProperty, nameof(ScanningDelay));
+            this.SetBinding(IsScannerClosedProperty, nameof(IsScannerClosed), BindingMode.TwoWay);
 
-            SetBinding(ShowScannerInstructionProperty, nameof(ShowScannerInstruction));
+            this.SetBinding(ShowScannerInstructionProperty, nameof(ShowScannerInstruction));
 
             _zxing.SetBinding(ZXingScannerView.IsAnalyzingProperty, nameof(ZXingScannerView.IsScanning), BindingMode.TwoWay);
 
