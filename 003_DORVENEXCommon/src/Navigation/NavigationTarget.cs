@@ -2,6 +2,8 @@ namespace DORVENEX.Common.Navigation
 {
     public enum NavigationTarget
     {
+        None,
+
         MainPage,
         Home,
         Products,
@@ -40,8 +42,6 @@ namespace DORVENEX.Common.Navigation
 
         ErrorPage,
 
-        BasketCheckout,
-
-        None
+        BasketCheckout
     }
 }

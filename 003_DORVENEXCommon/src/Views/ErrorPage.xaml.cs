@@ -1,4 +1,5 @@
 using DORVENEX.Common.Interfaces;
+using DORVENEX.Common.Utils;
 using Xamarin.Forms.Xaml;
 
 namespace DORVENEX.Common.Views
@@ -12,6 +13,19 @@ namespace DORVENEX.Common.Views
         public ErrorPage()
         {
             InitializeComponent();
+        }
+
+        // While the error page is shown, navigation waits; it goes on once the page is closed.
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            NavigationHelper.SetErrorPageDisplayed(true);
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            NavigationHelper.SetErrorPageDisplayed(false);
         }
     }
 }

@@ -1,3 +1,4 @@
+using DORVENEX.Common.Interfaces;
 using DORVENEX.Common.Interfaces.Services;
 using DORVENEX.Common.Navigation;
 using Xamarin.Forms;
@@ -24,6 +25,19 @@ namespace DORVENEX.Common.Views
             }
 
             MessagingCenter.Subscribe<object, int>(this, "DisplayTab", (sender, tab) => CurrentPage = Children[tab]);
+        }
+
+        /// <summary>
+        /// The tabs' container is no navigation target of its own: when it appears, the previous
+        /// target stays the page shown before, for the tab's page that appears with it.
+        /// </summary>
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (BindingContext is IBaseViewModel viewModel)
+            {
+                viewModel.NavigationTarget = NavigationTarget.None;
+            }
         }
     }
 }
