@@ -114,6 +114,7 @@ namespace DORVENEX.Common.ViewModels.Tabs
                     {
                         _pushNotificationService.DisablePushNotifications();
                     }
+                    OnPropertyChanged();
                 }
             }
         }
