@@ -20,7 +20,6 @@ using DORVENEX.Common.Utils;
 using DORVENEX.Common.ViewModels.Popups;
 using DORVENEX.DAL.Entities;
 using DORVENEX.DAL.Services;
-using SQLite;
 using Xunit;
 using Category = DORVENEX.Common.Models.Category;
 using CategorySortOrder = DORVENEX.Common.Models.CategorySortOrder;
@@ -93,8 +92,7 @@ namespace DORVENEX.Tests
         public async Task AuthCallRefreshesAnExpiredTokenAndLogsInAgainWhenRequired()
         {
             var fakes = new AppFakes();
-            var database = new SQLiteConnection(Path.GetTempFileName());
-            var provider = new ConnectionProvider(database);
+            var provider = new RepositoryTests.ConnectionProvider(Path.GetTempFileName());
             var userService = new UserService(fakes, fakes, fakes, null, fakes, fakes, fakes,
                 new Repository<UserEntity>(provider), new Repository<LastLoggedIn>(provider));
             var call = userService.CreateAuthCall<bool>();
@@ -119,7 +117,7 @@ namespace DORVENEX.Tests
             Assert.False(userService.IsLoggedIn);
             Assert.Null(fakes.Restore("U1", "RefreshToken"));
             Assert.Contains("modal LoginHome", fakes.Calls);
-            database.Dispose();
+            provider.Connection.Dispose();
         }
 
         [Fact]
@@ -195,18 +193,6 @@ namespace DORVENEX.Tests
             public ServerStatus ServerStatus { get; }
 
             public bool Data => true;
-        }
-
-        private sealed class ConnectionProvider : DORVENEX.DAL.Interfaces.ISqLiteConnectionProvider
-        {
-            private readonly SQLiteConnection _connection;
-
-            public ConnectionProvider(SQLiteConnection connection)
-            {
-                _connection = connection;
-            }
-
-            public SQLiteConnection GetConnection() => _connection;
         }
 
         // One fake for the services around the classes under test; it records what they were asked.

@@ -68,7 +68,7 @@ namespace DORVENEX.Tests
             Assert.Equal(("Anna", 1), (repository.GetSingleInstance().Name, repository.Count()));
         }
 
-        private sealed class ConnectionProvider : ISqLiteConnectionProvider
+        internal sealed class ConnectionProvider : ISqLiteConnectionProvider
         {
             public readonly SQLiteConnection Connection;
 

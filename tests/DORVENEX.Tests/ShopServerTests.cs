@@ -1,14 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Threading.Tasks;
-using DORVENEX.API.Interfaces;
-using DORVENEX.API.Models;
 using DORVENEX.API.Services;
 using DORVENEX.API.Services.Utils;
-using DORVENEX.Base.Enums;
-using DORVENEX.Base.Interfaces;
 using DORVENEX.Common.Services;
 using Xunit;
 
@@ -26,8 +20,9 @@ namespace DORVENEX.Tests
             try
             {
                 Environment.SetEnvironmentVariable("DORVENEX_SHOP_URL", app.Urls.First());
-                var fakes = new Fakes();
-                var rest = new RestService(fakes, fakes, fakes, fakes);
+                var handlers = new RestServiceTests.FakeHandlers();
+                var device = new RestServiceTests.FakeDevice();
+                var rest = new RestService(handlers, handlers, device, device);
                 var urls = new ApiUrlProvider();
 
                 var auth = new RestAuthService(rest, urls);
@@ -55,7 +50,7 @@ namespace DORVENEX.Tests
                 Assert.Equal(2, products.Single(p => p.ArtNumber == "20002").Quantity); // 10 x 0.125 = 1.25, rounded up
 
                 Assert.Equal("AccessTokenNotDefined", (await basket.GetBasket(null)).ServerStatus.ErrorCode);
-                Assert.Empty(fakes.Errors);
+                Assert.DoesNotContain(handlers.Calls, call => call.Item1 == "show" || call.Item1 == "code");
             }
             finally
             {
@@ -63,18 +58,6 @@ namespace DORVENEX.Tests
                 await app.StopAsync();
                 await app.DisposeAsync();
             }
-        }
-
-        private sealed class Fakes : IRestApiErrorHandler, IRestPrivilegesHandler, IConnectivityService, ILocaleService
-        {
-            public List<string> Errors { get; } = new List<string>();
-            public Task ShowError(ErrorType errorType) { Errors.Add(errorType.ToString()); return Task.CompletedTask; }
-            public Task Handle(HttpStatusCode statusCode) { Errors.Add(statusCode.ToString()); return Task.CompletedTask; }
-            public Task Handle(BaseApiModel apiModel) => Task.CompletedTask;
-            void IRestPrivilegesHandler.Handle(BaseApiModel apiModel) { }
-            public bool IsWiFiAvailable() => true;
-            public bool IsAnyConnectionAvailable() => true;
-            public string GetFormattedCode() => "de_DE";
         }
     }
 }

@@ -99,6 +99,13 @@ namespace DORVENEX.Common.Views
             });
         }
 
+        // The background image comes from the view model, so it is looked up again when one is set.
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            OnPropertyChanged(nameof(BackgroundImageSource));
+        }
+
         private static void OnBackgroundImageChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var current = bindable as BaseContentPage;

@@ -13,13 +13,5 @@ namespace DORVENEX.Common.Views.Tabs
         {
             InitializeComponent();
         }
-
-        protected override void OnBindingContextChanged()
-        {
-            base.OnBindingContextChanged();
-
-            // The background image comes from the view model, so it is looked up again now.
-            OnPropertyChanged(nameof(BackgroundImageSource));
-        }
     }
 }
