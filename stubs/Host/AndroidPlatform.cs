@@ -1,7 +1,9 @@
 // Stands in for the Android platform of Xamarin.Forms (what Forms.Init sets up on a phone): the
 // platform services with RuntimePlatform Android, the main-thread dispatcher, timers, the
-// animation ticker, the screen's metrics, the system styles and the app's file store.
+// animation ticker, the screen's metrics, the system styles, the app's file store and the phone's
+// language (German, de-DE).
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
@@ -21,9 +23,12 @@ namespace DORVENEX.Host
         /// <summary>Set when the app asks to quit.</summary>
         public static bool QuitRequested { get; private set; }
 
-        /// <summary>Plays Forms.Init: platform services, device info, idiom and system resources.</summary>
+        /// <summary>Plays Forms.Init: the phone's language, platform services, device info, idiom and system resources.</summary>
         public static void Init(int pixelWidth, int pixelHeight)
         {
+            CultureInfo german = new CultureInfo("de-DE");
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = german;
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = german;
             Device.PlatformServices = new AndroidPlatform();
             Device.Info = new AndroidDeviceInfo(pixelWidth, pixelHeight);
             Device.SetIdiom(TargetIdiom.Phone);

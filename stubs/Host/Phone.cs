@@ -443,10 +443,15 @@ namespace DORVENEX.Host
                     return () => switchCell.On = !switchCell.On;
             }
 
-            // A tap on other views goes to the nearest tap gesture, else to the list row it is in.
+            // A tap on other views goes to the nearest tap gesture, else to the list row it is in;
+            // a disabled view on the way takes the touch and does nothing, as on Android.
             for (Element element = item.Element; element != null && element != item.Cell && !(element is Page); element = element.Parent)
             {
                 var view = element as View;
+                if (view != null && !view.IsEnabled)
+                {
+                    return null;
+                }
                 TapGestureRecognizer gesture = view?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(g => g.NumberOfTapsRequired <= 1);
                 if (gesture != null)
                 {

@@ -30,8 +30,8 @@ namespace DORVENEX.Tests.Jobs
 
             Assert.Equal(2, output.Split("alert: \"Hinweis\"").Length);
             AssertInOrder(output, "> tab Warenkorb", "alert: \"Hinweis\"",
-                "Cola\nPreis: 12.90 €\nGesamt: 25.80 €\n[Menge: 2]", "Mineralwasser still\nPreis: 6.99 €", "Summe: 32.79 €",
-                "toast: Die Menge von Cola wurde geändert.", "[Menge: 4]", "Summe: 58.59 €",
+                "- Cola\n  Preis: 12,90 €\n  Gesamt: 25,80 €\n  [Menge: 2]", "- Mineralwasser still\n  Preis: 6,99 €", "Summe: 32,79 €",
+                "toast: Die Menge von Cola wurde geändert.", "[Menge: 4]", "Summe: 58,59 €",
                 "toast: Mineralwasser still wurde aus dem Warenkorb entfernt.",
                 "toast: Alle Artikel wurden aus dem Warenkorb entfernt.", "Warenkorb ist leer");
         }
@@ -64,7 +64,7 @@ namespace DORVENEX.Tests.Jobs
             await AddInShop(phone, "1002", 1);
             var fromApp = phone.Run("tab Warenkorb", "tap Warenkorb der App behalten", "tap Zur Kasse", "screen");
 
-            AssertInOrder(Phone.After(fromShop, "screen"), "[Menge: 2]", "Mineralwasser still", "[Menge: 3]", "Summe: 46.77 €");
+            AssertInOrder(Phone.After(fromShop, "screen"), "[Menge: 2]", "Mineralwasser still", "[Menge: 3]", "Summe: 46,77 €");
             Assert.Contains("Gesamtsumme: 46,77 €", Phone.After(fromApp, "screen"));
             Assert.DoesNotContain("Apfelschorle", fromApp);
         }

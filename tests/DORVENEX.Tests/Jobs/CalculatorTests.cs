@@ -16,13 +16,13 @@ namespace DORVENEX.Tests.Jobs
                 "tap In den Warenkorb", "tap Auf die Merkliste", "tap Merkliste anlegen", "answer Grillabend");
 
             var screens = output.Split("> screen\n");
-            Assert.Contains("Personen: 2\n[-]\n[+]\n[Personenzahl ändern]\nGrillfest\nGeburtstagsfeier\nSommerfest\n", screens[1]);
+            Assert.Contains("Personen: 2\n[-]\n[+]\n[Personenzahl ändern]\n- Grillfest\n- Geburtstagsfeier\n- Sommerfest\n", screens[1]);
             Assert.Contains("title: Info", screens[2]);
             Assert.Contains("So funktioniert der Mengenrechner", screens[2]);
             Assert.Contains("Grillfest\n[Berechnen]\n", screens[3]);
-            Assert.Contains("5 Artikel\nBratwurst grob\n", screens[4]);
-            Assert.Contains("Bratwurst grob\nPackung\n[Menge: 4]", screens[4]);
-            Assert.Contains("Nackensteak mariniert\nPackung\n[Menge: 3]", screens[4]);
+            Assert.Contains("5 Artikel\n- Bratwurst grob\n", screens[4]);
+            Assert.Contains("- Bratwurst grob\n  Packung\n  [Menge: 4]", screens[4]);
+            Assert.Contains("- Nackensteak mariniert\n  Packung\n  [Menge: 3]", screens[4]);
             Assert.Contains("toast: Die Artikel wurden in den Warenkorb gelegt.", screens[4]);
             Assert.Contains("toast: Die Artikel wurden auf die Merkliste gesetzt.", screens[4]);
         }

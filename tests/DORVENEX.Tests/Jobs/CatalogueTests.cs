@@ -30,7 +30,7 @@ namespace DORVENEX.Tests.Jobs
                 "tap Sortieren", "tap Preis aufsteigend", "tap Übernehmen", "screen", "link 4", "screen");
 
             var screens = output.Split("> screen\n");
-            Assert.Contains("title: Getränke\nimage: Categories\nWasser & Softdrinks\nBier\n", screens[1]);
+            Assert.Contains("title: Getränke\nimage: Categories\n- Wasser & Softdrinks\n- Bier\n", screens[1]);
             Assert.Contains("3 Artikel, sortiert nach: Preis aufsteigend", screens[2]);
             Assert.Contains("[4] Mineralwasser still", screens[2]);
             Assert.Contains("[5] Apfelschorle", screens[2]);

@@ -19,7 +19,7 @@ namespace DORVENEX.Tests.Jobs
                 "tap Profil verwalten", "screen", "back", "tap Meine Bestellungen", "screen");
             var screens = output.Split("> screen\n");
 
-            Assert.Contains("[Anmelden]\nimage: ico_account_tv\nVideokanal", screens[1]);
+            Assert.Contains("[Anmelden]\n- image: ico_account_tv\n  Videokanal", screens[1]);
             Assert.DoesNotContain("Meine Bestellungen", screens[1]);
             Assert.Contains("title: Kontakt\nweb: ", screens[2]);
             Assert.Contains("  title: Allgemeine Geschäftsbedingungen", screens[3]);
@@ -29,7 +29,7 @@ namespace DORVENEX.Tests.Jobs
             Assert.Contains("switch PushNotifications: on", screens[6]);
             Assert.Contains("dialog: alert: \"Hallo Grillfreunde\"", Phone.After(output, "push Hallo Grillfreunde"));
             Assert.Equal(string.Empty, Phone.After(output, "push Leise"));
-            Assert.Contains("Gastro Müller GmbH\nU1001\nMein Konto\nimage: ico_account_profil\nProfil verwalten", screens[7]);
+            Assert.Contains("Gastro Müller GmbH\nU1001\n- Mein Konto\n- image: ico_account_profil\n  Profil verwalten", screens[7]);
             Assert.Contains("  title: Passwort ändern\n  Passwort ändern\n  Neues Passwort für mueller:", screens[8]);
             Assert.Contains("  Sie haben noch keine Bestellungen aufgegeben.", screens[9]);
         }

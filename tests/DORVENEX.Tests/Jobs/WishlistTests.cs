@@ -21,11 +21,11 @@ namespace DORVENEX.Tests.Jobs
 
             var screens = output.Split("> screen\n");
             Assert.Contains("toast: Merkliste Grillabend wurde angelegt.", output);
-            Assert.Contains("Grillabend\n1 Artikel\n", screens[1]);
+            Assert.Contains("- Grillabend\n  1 Artikel\n", screens[1]);
             Assert.Contains("toast: Die Merkliste heißt jetzt Party.", screens[1]);
-            Assert.Contains("Party\n1 Artikel\n", screens[2]);
+            Assert.Contains("- Party\n  1 Artikel\n", screens[2]);
             Assert.Contains("toast: Alle Artikel wurden aus der Merkliste entfernt.", screens[2]);
-            Assert.Contains("Party\n0 Artikel\n", screens[3]);
+            Assert.Contains("- Party\n  0 Artikel\n", screens[3]);
             Assert.Contains("toast: Die Merkliste wurde entfernt.", screens[3]);
             Assert.Contains("Keine Merklisten", screens[4]);
         }
@@ -42,17 +42,31 @@ namespace DORVENEX.Tests.Jobs
                 "tap Fertig", "tap Pils vom Fass", "tap Alle in den Warenkorb", "tab Warenkorb", "answer OK", "screen" }).ToArray());
 
             var screens = output.Split("> screen\n");
-            Assert.Contains("title: Grillabend\n[Bearbeiten]\n5 Artikel\nBratwurst grob\n", screens[1]);
+            Assert.Contains("title: Grillabend\ntoolbar: [Bearbeiten]\n5 Artikel\n- Bratwurst grob\n", screens[1]);
             Assert.Contains("Grillkohle Buche", screens[1]);
             Assert.Contains("toast: Die Menge von Bratwurst grob wurde geändert.", screens[1]);
             Assert.Contains("toast: Grillkohle Buche wurde aus der Merkliste entfernt.", screens[1]);
-            Assert.Contains("4 Artikel\nBratwurst grob\n", screens[2]);
+            Assert.Contains("4 Artikel\n- Bratwurst grob\n", screens[2]);
             Assert.Contains("[Menge: 5]", screens[2]);
             Assert.DoesNotContain("Grillkohle Buche\n", screens[2]);
             Assert.Contains("toast: Pils vom Fass wurde in den Warenkorb gelegt.", screens[2]);
             Assert.Contains("toast: Die Artikel wurden in den Warenkorb gelegt.", screens[2]);
-            Assert.Contains("4 Artikel im Warenkorb\nPils vom Fass\n", screens[3]);
-            Assert.Contains("Summe: 224.34 €", screens[3]);
+            Assert.Contains("4 Artikel im Warenkorb\n- Pils vom Fass\n", screens[3]);
+            Assert.Contains("Summe: 224,34 €", screens[3]);
+        }
+
+        [Fact]
+        public async Task ARowOffersNothingOutsideEditModeToACustomerWhoMayNotOrder()
+        {
+            await using var phone = await Phone.Start();
+
+            var output = phone.Run("tap Anmelden", "type LoginName schmidt", "type Password sperre123", "answer OK",
+                "tab Merklisten", "tap Merkliste anlegen", "answer Grillabend", "tab Produkte", "tap Scanner",
+                "scan 4001234200019", "tap Auf die Merkliste", "tap Grillabend", "close", "close",
+                "tab Merklisten", "tap Grillabend", "tap Bratwurst grob", "tap Bearbeiten", "tap Bratwurst grob");
+
+            Assert.Equal("not tappable: Bratwurst grob\n", Phone.After(output, "tap Bratwurst grob"));
+            Assert.Contains("dialog: action sheet: [Menge ändern]", output.Substring(output.IndexOf("> tap Bearbeiten")));
         }
 
         [Fact]
@@ -65,7 +79,7 @@ namespace DORVENEX.Tests.Jobs
 
             Assert.Contains("dialog: alert: \"Name vergeben\" \"Eine Merkliste mit diesem Namen gibt es schon.\"", output);
             Assert.Contains("dialog: alert: \"Name fehlt\" \"Bitte geben Sie einen Namen ein.\"", output);
-            Assert.Contains("[Bearbeiten]\nParty\n0 Artikel\n[Neue Merkliste]\n", Phone.After(output, "screen"));
+            Assert.Contains("toolbar: [Bearbeiten]\n- Party\n  0 Artikel\n[Neue Merkliste]\n", Phone.After(output, "screen"));
         }
     }
 }
