@@ -5,13 +5,7 @@ namespace Acr.UserDialogs
     {
         Default,
         Name,
-        Number,
-        DecimalNumber,
-        Email,
-        Password,
-        NumericPassword,
-        Phone,
-        Url
+        Number
     }
 
     public class PromptConfig

@@ -80,19 +80,15 @@ namespace DORVENEX.Host
         }
     }
 
-    /// <summary>Firebase push on the device: a switch; the system's notification setting is on.</summary>
+    /// <summary>Firebase push on the device: nothing to switch; the system's notification setting is on.</summary>
     public class RawPushNotificationService : IRawPushNotificationService
     {
-        public bool Enabled { get; private set; }
-
         public void Enable()
         {
-            Enabled = true;
         }
 
         public void Disable()
         {
-            Enabled = false;
         }
 
         public bool HasApplicationNoticationSettingsEnabled()

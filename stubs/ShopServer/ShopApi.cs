@@ -322,7 +322,6 @@ namespace ShopServer
         private object Image(ShopRequest r)
         {
             var name = r.Str("image");
-            if (name == "Group") name = "MyAccount";
             if (name == null || !_data.Images.TryGetValue(name, out var stamp))
                 return new ImageResponseModel { ImageName = name, IsModified = false };
             var appDate = DorvenexDateTimeHelper.ParseToDateTime(r.Str("modifiedOn"));

@@ -1,6 +1,6 @@
 // Stand-in for the ZXing.Net.Mobile.Forms package: the overlay drawn above the scanner, a grid with
-// the top and bottom texts (shown when not empty) and a flash button (shown when ShowFlashButton)
-// whose click raises FlashButtonClicked.
+// the bottom text (shown when not empty) and a flash button (shown when ShowFlashButton) whose click
+// raises FlashButtonClicked.
 using System;
 using Xamarin.Forms;
 
@@ -12,15 +12,10 @@ namespace ZXing.Net.Mobile.Forms
             BindableProperty.Create(nameof(ShowFlashButton), typeof(bool), typeof(ZXingDefaultOverlay), false,
                 propertyChanged: (bindable, oldValue, newValue) => ((ZXingDefaultOverlay)bindable)._flashButton.IsVisible = (bool)newValue);
 
-        public static readonly BindableProperty TopTextProperty =
-            BindableProperty.Create(nameof(TopText), typeof(string), typeof(ZXingDefaultOverlay), string.Empty,
-                propertyChanged: (bindable, oldValue, newValue) => ShowText(((ZXingDefaultOverlay)bindable)._topText, (string)newValue));
-
         public static readonly BindableProperty BottomTextProperty =
             BindableProperty.Create(nameof(BottomText), typeof(string), typeof(ZXingDefaultOverlay), string.Empty,
                 propertyChanged: (bindable, oldValue, newValue) => ShowText(((ZXingDefaultOverlay)bindable)._bottomText, (string)newValue));
 
-        private readonly Label _topText;
         private readonly Button _flashButton;
         private readonly Label _bottomText;
 
@@ -29,9 +24,6 @@ namespace ZXing.Net.Mobile.Forms
             RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
             RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-
-            _topText = new Label { HorizontalTextAlignment = TextAlignment.Center, IsVisible = false };
-            Children.Add(_topText, 0, 0);
 
             _flashButton = new Button { Text = "Flash", HorizontalOptions = LayoutOptions.End, VerticalOptions = LayoutOptions.Start, IsVisible = false };
             _flashButton.Clicked += (sender, e) => FlashButtonClicked?.Invoke(_flashButton, e);
@@ -47,12 +39,6 @@ namespace ZXing.Net.Mobile.Forms
         {
             get { return (bool)GetValue(ShowFlashButtonProperty); }
             set { SetValue(ShowFlashButtonProperty, value); }
-        }
-
-        public string TopText
-        {
-            get { return (string)GetValue(TopTextProperty); }
-            set { SetValue(TopTextProperty, value); }
         }
 
         public string BottomText

@@ -95,7 +95,7 @@ namespace DORVENEX.Tests
             public string Name { get; set; }
         }
 
-        internal sealed class FakeDevice : ILocaleService, IConnectivityService
+        private sealed class FakeDevice : ILocaleService, IConnectivityService
         {
             public bool Online = true;
             public string GetFormattedCode() => "de-CH";
@@ -103,7 +103,7 @@ namespace DORVENEX.Tests
             public bool IsAnyConnectionAvailable() => Online;
         }
 
-        internal sealed class FakeHandlers : IRestApiErrorHandler, IRestPrivilegesHandler
+        private sealed class FakeHandlers : IRestApiErrorHandler, IRestPrivilegesHandler
         {
             public readonly List<(string, object)> Calls = new List<(string, object)>();
             public Task ShowError(ErrorType errorType) => Record("show", errorType);

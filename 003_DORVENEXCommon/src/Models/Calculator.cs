@@ -10,10 +10,6 @@ namespace DORVENEX.Common.Models
         public long Id { get; set; }
 
         public string Name { get; set; }
-
-        public string IconUrl { get; set; }
-
-        public string DetailImageUrl { get; set; }
     }
 
     public class CalculatorConfiguration

@@ -10,19 +10,11 @@ namespace DORVENEX.Common.Models
 
         public string Unit { get; set; }
 
-        public string Portion { get; set; }
-
-        public string ItemsInUnit { get; set; }
-
         public string Icon { get; set; }
 
         public int MinOrderQuantity { get; set; }
 
         public string DetailsPageUrl { get; set; }
-
-        public bool IsVisible { get; set; }
-
-        public bool IsAvailable { get; set; }
 
         public bool CanAddToBasket { get; set; }
 

@@ -4,17 +4,7 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
-        Kitkat = 19,
-        KitkatWatch = 20,
         Lollipop = 21,
-        LollipopMr1 = 22,
-        M = 23,
-        N = 24,
-        NMr1 = 25,
-        O = 26,
-        OMr1 = 27,
-        P = 28,
-        Q = 29,
         R = 30
     }
 

@@ -16,24 +16,9 @@ namespace Android.Views
         {
         }
 
-        public int ChildCount
-        {
-            get { return _children.Count; }
-        }
-
-        public View GetChildAt(int index)
-        {
-            return index >= 0 && index < _children.Count ? _children[index] : null;
-        }
-
         public void AddView(View child)
         {
             _children.Add(child);
-        }
-
-        public void RemoveView(View child)
-        {
-            _children.Remove(child);
         }
 
         protected internal override View FindViewTraversal(int id)

@@ -21,9 +21,7 @@ namespace DORVENEX.Common.Models.Mappers
                 Events = configuration.Events.Select(e => new CalculatorCategory
                 {
                     Id = e.EventId,
-                    Name = e.Title,
-                    IconUrl = e.IconUrl,
-                    DetailImageUrl = e.DetailImageUrl
+                    Name = e.Title
                 }).ToList()
             };
         }

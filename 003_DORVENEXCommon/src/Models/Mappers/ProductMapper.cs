@@ -23,15 +23,11 @@ namespace DORVENEX.Common.Models.Mappers
                 ArtNumber = apiProduct.ArtNumber,
                 Name = apiProduct.Name,
                 Unit = apiProduct.Unit,
-                ItemsInUnit = apiProduct.ItemsInUnit,
                 Icon = apiProduct.Icon,
                 Quantity = apiProduct.Quantity,
                 MinOrderQuantity = apiProduct.MinOrderQuantity,
                 DetailsPageUrl = apiProduct.DetailsPageUrl,
-                IsVisible = apiProduct.IsVisible,
-                IsAvailable = apiProduct.IsAvailable,
                 CanAddToBasket = apiProduct.CanAddToBasket,
-                Portion = (apiProduct as CalculatorProduct)?.Portion,
                 LineItemId = (apiProduct as WishlistProduct)?.LineItemId ?? 0
             };
 
@@ -53,14 +49,10 @@ namespace DORVENEX.Common.Models.Mappers
                 ArtNumber = entity.ArtNumber,
                 Name = entity.Name,
                 Unit = entity.Unit,
-                Portion = entity.Portion,
-                ItemsInUnit = entity.ItemsInUnit,
                 Icon = entity.Icon,
                 Quantity = entity.Quantity,
                 MinOrderQuantity = entity.MinOrderQuantity,
                 DetailsPageUrl = entity.DetailsPageUrl,
-                IsVisible = entity.IsVisible,
-                IsAvailable = entity.IsAvailable,
                 CanAddToBasket = entity.CanAddToBasket,
                 Price = basketProduct?.BasePrice ?? 0,
                 TotalPrice = basketProduct?.TotalPrice ?? 0,
@@ -78,14 +70,10 @@ namespace DORVENEX.Common.Models.Mappers
             result.ArtNumber = product.ArtNumber;
             result.Name = product.Name;
             result.Unit = product.Unit;
-            result.Portion = product.Portion;
-            result.ItemsInUnit = product.ItemsInUnit;
             result.Icon = product.Icon;
             result.Quantity = product.Quantity;
             result.MinOrderQuantity = product.MinOrderQuantity;
             result.DetailsPageUrl = product.DetailsPageUrl;
-            result.IsVisible = product.IsVisible;
-            result.IsAvailable = product.IsAvailable;
             result.CanAddToBasket = product.CanAddToBasket;
             return result;
         }
