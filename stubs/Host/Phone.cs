@@ -387,7 +387,7 @@ namespace DORVENEX.Host
         private void Tap(string text)
         {
             Screen screen = BuildScreen();
-            List<ScreenItem> matches = screen.Matches(text, i => i.Kind != "entry" && i.Kind != "web" && i.Kind != "busy" && i.Kind != "camera");
+            List<ScreenItem> matches = screen.Matches(text, i => i.Kind != "entry" && i.Kind != "web" && i.Kind != "camera");
             if (matches.Count == 0)
             {
                 // Else a link of the web page on screen, by its text.
@@ -433,14 +433,8 @@ namespace DORVENEX.Host
                             Output.Line("not enabled: " + item.Text);
                         }
                     };
-                case ImageButton imageButton:
-                    return () => ((IButtonController)imageButton).SendClicked();
                 case Switch toggle:
                     return () => toggle.IsToggled = !toggle.IsToggled;
-                case CheckBox check:
-                    return () => check.IsChecked = !check.IsChecked;
-                case SwitchCell switchCell:
-                    return () => switchCell.On = !switchCell.On;
             }
 
             // A tap on other views goes to the nearest tap gesture, else to the list row it is in;
@@ -461,10 +455,6 @@ namespace DORVENEX.Host
             if (item.List != null)
             {
                 var list = (IListViewController)item.List;
-                if (item.Group >= 0)
-                {
-                    return () => list.NotifyRowTapped(item.Group, item.Index, item.Cell);
-                }
                 return () => list.NotifyRowTapped(item.Index, item.Cell);
             }
             return null;
@@ -522,14 +512,6 @@ namespace DORVENEX.Host
                 case Entry entry:
                     entry.Text = text;
                     ((IEntryController)entry).SendCompleted();
-                    break;
-                case Editor editor:
-                    editor.Text = text;
-                    ((IEditorController)editor).SendCompleted();
-                    break;
-                case EntryCell entryCell:
-                    entryCell.Text = text;
-                    ((IEntryCellController)entryCell).SendCompleted();
                     break;
             }
             visual?.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);

@@ -18,7 +18,6 @@ namespace DORVENEX.Host
         public string Kind;
         public ListView List;
         public Cell Cell;
-        public int Group = -1;
         public int Index;
     }
 
@@ -37,7 +36,7 @@ namespace DORVENEX.Host
             var toolbar = new List<string>();
             foreach (ToolbarItem item in page.ToolbarItems)
             {
-                string text = !string.IsNullOrEmpty(item.Text) ? item.Text : ImageName(item.IconImageSource);
+                string text = item.Text;
                 if (!string.IsNullOrEmpty(text))
                 {
                     toolbar.Add("[" + text + "]" + (item.IsEnabled ? string.Empty : " (off)"));
@@ -77,7 +76,6 @@ namespace DORVENEX.Host
                 Kind = kind,
                 List = _row?.List,
                 Cell = _row?.Cell,
-                Group = _row?.Group ?? -1,
                 Index = _row?.Index ?? 0
             });
         }
@@ -94,7 +92,7 @@ namespace DORVENEX.Host
             switch (element)
             {
                 case Label label:
-                    string text = LabelText(label);
+                    string text = label.Text?.Trim();
                     if (!string.IsNullOrWhiteSpace(text))
                     {
                         _lastLabel = text;
@@ -102,13 +100,9 @@ namespace DORVENEX.Host
                     }
                     return;
                 case Button button:
-                    name = !string.IsNullOrEmpty(button.Text) ? button.Text : ImageName(button.ImageSource) ?? "button";
+                    name = !string.IsNullOrEmpty(button.Text) ? button.Text : "button";
                     bool off = !button.IsEnabled || (button.Command != null && !button.Command.CanExecute(button.CommandParameter));
                     Line("[" + name + "]" + (off ? " (off)" : string.Empty), button, "button", name);
-                    return;
-                case ImageButton imageButton:
-                    name = ImageName(imageButton.Source) ?? "button";
-                    Line("[" + name + "]" + (imageButton.IsEnabled ? string.Empty : " (off)"), imageButton, "button", name);
                     return;
                 case SearchBar searchBar:
                     name = NameOf(searchBar, searchBar.Placeholder, "search");
@@ -119,34 +113,15 @@ namespace DORVENEX.Host
                     string shown = entry.IsPassword ? new string('*', (entry.Text ?? string.Empty).Length) : entry.Text;
                     Line("entry " + name + ": " + shown, entry, "entry", name, entry.Placeholder);
                     return;
-                case Editor editor:
-                    name = NameOf(editor, editor.Placeholder, "editor");
-                    Line("entry " + name + ": " + editor.Text, editor, "entry", name, editor.Placeholder);
-                    return;
                 case Switch toggle:
                     name = NameOf(toggle, _lastLabel, "switch");
                     Line("switch " + name + ": " + (toggle.IsToggled ? "on" : "off"), toggle, "switch", name);
-                    return;
-                case CheckBox check:
-                    name = NameOf(check, _lastLabel, "check");
-                    Line("check " + name + ": " + (check.IsChecked ? "on" : "off"), check, "switch", name);
-                    return;
-                case Picker picker:
-                    name = NameOf(picker, picker.Title, "picker");
-                    string selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : string.Empty;
-                    Line("picker " + name + ": " + selected, picker, "picker", name);
                     return;
                 case Image image:
                     name = ImageName(image.Source);
                     if (name != null)
                     {
                         Line("image: " + name, image, "image", name);
-                    }
-                    return;
-                case ActivityIndicator busy:
-                    if (busy.IsRunning)
-                    {
-                        Line("(busy)", busy, "busy", null);
                     }
                     return;
                 case ZXingScannerView scanner:
@@ -198,67 +173,20 @@ namespace DORVENEX.Host
 
         private void AddList(ListView list)
         {
-            var controller = (IListViewController)list;
-            Walk(controller.HeaderElement);
             var items = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-            if (list.IsGroupingEnabled)
+            for (int i = 0; i < items.Count; i++)
             {
-                for (int g = 0; g < items.Count; g++)
-                {
-                    var group = items.GetGroup(g);
-                    AddCell(group.HeaderContent, null, -1, 0);
-                    for (int i = 0; i < group.Count; i++)
-                    {
-                        AddCell(group[i], list, g, i);
-                    }
-                }
+                AddCell((ViewCell)items[i], list, i);
             }
-            else
-            {
-                for (int i = 0; i < items.Count; i++)
-                {
-                    AddCell(items[i], list, -1, i);
-                }
-            }
-            Walk(controller.FooterElement);
         }
 
-        private void AddCell(Cell cell, ListView list, int group, int index)
+        private void AddCell(ViewCell cell, ListView list, int index)
         {
-            if (cell == null)
-            {
-                return;
-            }
             ScreenItem outer = _row;
             bool outerStarted = _rowStarted;
-            _row = new ScreenItem { List = list, Cell = cell, Group = group, Index = index };
+            _row = new ScreenItem { List = list, Cell = cell, Index = index };
             _rowStarted = false;
-            switch (cell)
-            {
-                case ViewCell viewCell:
-                    Walk(viewCell.View);
-                    break;
-                case TextCell textCell:
-                    if (textCell is ImageCell imageCell && ImageName(imageCell.ImageSource) != null)
-                    {
-                        Line("image: " + ImageName(imageCell.ImageSource), cell, "image", ImageName(imageCell.ImageSource));
-                    }
-                    if (!string.IsNullOrEmpty(textCell.Text))
-                    {
-                        Line(textCell.Text, cell, "label", textCell.Text);
-                    }
-                    if (!string.IsNullOrEmpty(textCell.Detail))
-                    {
-                        Line(textCell.Detail, cell, "label", textCell.Detail);
-                    }
-                    break;
-                case SwitchCell switchCell:
-                    Line("switch " + switchCell.Text + ": " + (switchCell.On ? "on" : "off"), cell, "switch", switchCell.Text);
-                    break;
-                case EntryCell entryCell:
-                    Line("entry " + (entryCell.Label ?? entryCell.Placeholder) + ": " + entryCell.Text, cell, "entry", entryCell.Label ?? entryCell.Placeholder);
-                    break;
-            }
+            Walk(cell.View);
             _row = outer;
             _rowStarted = outerStarted;
         }
@@ -274,25 +202,12 @@ namespace DORVENEX.Host
                 .ToList();
         }
 
-        public static string LabelText(Label label)
-        {
-            if (label.FormattedText != null)
-            {
-                return string.Concat(label.FormattedText.Spans.Select(s => s.Text)).Trim();
-            }
-            return label.Text?.Trim();
-        }
-
         public static string ImageName(ImageSource source)
         {
             switch (source)
             {
                 case FileImageSource file:
                     return string.IsNullOrEmpty(file.File) ? null : file.File;
-                case UriImageSource uri:
-                    return uri.Uri?.OriginalString;
-                case FontImageSource font:
-                    return font.Glyph;
                 case null:
                     return null;
                 default:
