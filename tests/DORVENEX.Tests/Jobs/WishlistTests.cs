@@ -8,14 +8,20 @@ namespace DORVENEX.Tests.Jobs
     {
         private static readonly string[] LogIn = { "tap Anmelden", "type LoginName mueller", "type Password grill123" };
 
+        /// <summary>Creates the wishlist Grillabend, scans a product onto it and goes back to the wishlists.</summary>
+        private static readonly string[] CreateGrillabendWithAScannedProduct =
+        {
+            "tab Merklisten", "tap Merkliste anlegen", "answer Grillabend", "tab Produkte", "tap Scanner",
+            "scan 4001234200019", "tap Auf die Merkliste", "tap Grillabend", "close", "close", "tab Merklisten"
+        };
+
         [Fact]
         public async Task WishlistIsCreatedRenamedEmptiedAndRemoved()
         {
             await using var phone = await Phone.Start();
 
-            var output = phone.Run(LogIn.Concat(new[] { "tab Merklisten", "tap Merkliste anlegen", "answer Grillabend",
-                "tab Produkte", "tap Scanner", "scan 4001234200019", "tap Auf die Merkliste", "tap Grillabend", "close", "close",
-                "tab Merklisten", "screen", "tap Bearbeiten", "tap Grillabend", "answer Umbenennen", "answer Party", "screen",
+            var output = phone.Run(LogIn.Concat(CreateGrillabendWithAScannedProduct).Concat(new[] { "screen",
+                "tap Bearbeiten", "tap Grillabend", "answer Umbenennen", "answer Party", "screen",
                 "tap Party", "answer Alle entfernen", "answer Entfernen", "screen",
                 "tap Party", "answer Entfernen", "answer Entfernen", "screen" }).ToArray());
 
@@ -60,10 +66,9 @@ namespace DORVENEX.Tests.Jobs
         {
             await using var phone = await Phone.Start();
 
-            var output = phone.Run("tap Anmelden", "type LoginName schmidt", "type Password sperre123", "answer OK",
-                "tab Merklisten", "tap Merkliste anlegen", "answer Grillabend", "tab Produkte", "tap Scanner",
-                "scan 4001234200019", "tap Auf die Merkliste", "tap Grillabend", "close", "close",
-                "tab Merklisten", "tap Grillabend", "tap Bratwurst grob", "tap Bearbeiten", "tap Bratwurst grob");
+            var output = phone.Run(new[] { "tap Anmelden", "type LoginName schmidt", "type Password sperre123", "answer OK" }
+                .Concat(CreateGrillabendWithAScannedProduct)
+                .Concat(new[] { "tap Grillabend", "tap Bratwurst grob", "tap Bearbeiten", "tap Bratwurst grob" }).ToArray());
 
             Assert.Equal("not tappable: Bratwurst grob\n", Phone.After(output, "tap Bratwurst grob"));
             Assert.Contains("dialog: action sheet: [Menge ändern]", output.Substring(output.IndexOf("> tap Bearbeiten")));
