@@ -25,9 +25,9 @@ namespace DORVENEX.Tests
         [Fact]
         public void ParseReadsTheQueryOfAnEscapedUrl()
         {
-            var parsed = QueryStringHelper.ParseQueryStirng("https://shop.example/x?ViewAction=Login&amp;name=J%C3%BCrgen%20M&loginToken=ab%2Fc&flag");
+            var parsed = QueryStringHelper.ParseQueryStirng("https://shop.example/x?ViewAction=Login&amp;name=J%C3%BCrgen%20M&loginToken=ab%2Fc&flag&q=salt%20%26%20pepper&sum=a%3Db");
 
-            Assert.Equal(new Dictionary<string, string> { { "ViewAction", "Login" }, { "name", "Jürgen M" }, { "loginToken", "ab/c" } }, parsed);
+            Assert.Equal(new Dictionary<string, string> { { "ViewAction", "Login" }, { "name", "Jürgen M" }, { "loginToken", "ab/c" }, { "q", "salt & pepper" }, { "sum", "a=b" } }, parsed);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DORVENEX.Base.Helpers;
 using Xunit;
 
@@ -15,6 +16,21 @@ namespace DORVENEX.Tests
             Assert.Null(DorvenexDateTimeHelper.ParseToDateTime("2026-12-18"));
             Assert.Null(DorvenexDateTimeHelper.ParseToDateTime(""));
             Assert.Null(DorvenexDateTimeHelper.ToString(null));
+        }
+
+        [Fact]
+        public void StampKeepsTheGregorianYearOnAPhoneWithAnotherCalendar()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                Assert.Equal("20261218090507", DorvenexDateTimeHelper.ToString(new DateTime(2026, 12, 18, 9, 5, 7)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -8,6 +8,8 @@ using System.Text;
 using System.Threading.Tasks;
 using DORVENEX.API.Interfaces;
 using DORVENEX.API.Models;
+using DORVENEX.API.Interfaces.Utils;
+using DORVENEX.API.Services;
 using DORVENEX.API.Services.Utils;
 using DORVENEX.Base.Enums;
 using DORVENEX.Base.Interfaces;
@@ -34,7 +36,7 @@ namespace DORVENEX.Tests
             _listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             _listener.Start();
             _ = Serve();
-            _url = $"http://127.0.0.1:{port}/shop?ViewAction=Basket";
+            _url = _device.Url = $"http://127.0.0.1:{port}/shop?ViewAction=Basket";
             _service = new RestService(_handlers, _handlers, _device, _device);
         }
 
@@ -59,10 +61,12 @@ namespace DORVENEX.Tests
         {
             var posted = await _service.Post<NamedModel>(_url, new Dictionary<string, object> { { "sku", "A1" } }, true, "t1");
             var got = await _service.Get<NamedModel>(_url, null, true, "t1");
+            await new RestAuthService(_service, _device).GetSessionData("t2");
 
             var requests = _requests.ToArray();
             Assert.Equal(("POST", "{\"sku\":\"A1\",\"locale\":\"de-CH\",\"accessToken\":\"t1\"}"), (requests[0].Method, requests[0].Body));
             Assert.Equal(("GET", "/shop?ViewAction=Basket&locale=de-CH&accessToken=t1"), (requests[1].Method, requests[1].Url));
+            Assert.Equal("/shop?ViewAction=Basket&accessToken=t2", requests[2].Url);
             Assert.Equal((true, "Anna", "Anna"), (posted.Success, posted.Data.Name, got.Data.Name));
             Assert.Equal(("status", posted.Data), _handlers.Calls[0]);
             Assert.Equal(("privileges", posted.Data), _handlers.Calls[1]);
@@ -95,12 +99,16 @@ namespace DORVENEX.Tests
             public string Name { get; set; }
         }
 
-        private sealed class FakeDevice : ILocaleService, IConnectivityService
+        private sealed class FakeDevice : ILocaleService, IConnectivityService, IApiUrlProvider
         {
             public bool Online = true;
+            public string Url;
             public string GetFormattedCode() => "de-CH";
             public bool IsWiFiAvailable() => Online;
             public bool IsAnyConnectionAvailable() => Online;
+            public string ApiHost => null;
+            public string GetUrl(string viewAction) => Url;
+            public bool IsAction(string url, string viewAction) => false;
         }
 
         private sealed class FakeHandlers : IRestApiErrorHandler, IRestPrivilegesHandler

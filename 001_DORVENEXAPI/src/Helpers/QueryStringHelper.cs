@@ -17,19 +17,19 @@ namespace DORVENEX.API.Helpers
 
         public static IDictionary<string, string> ParseQueryStirng(string url)
         {
-            url = Uri.UnescapeDataString(url).Replace("&amp;", "&");
+            url = url.Replace("&amp;", "&");
             int splitIndex = url.IndexOf("?", StringComparison.Ordinal);
 
-            if (splitIndex > 0)
+            if (splitIndex >= 0)
             {
                 url = url.Substring(splitIndex + 1);
             }
 
             var urlComponents = url.Split('&')
-                .Select(o => o.Split('='))
+                .Select(o => o.Split('=').Select(Uri.UnescapeDataString).ToArray())
                 .Where(items => items.Count() == 2);
 
-            return urlComponents.ToDictionary(pair => pair[0], pair => pair[1]);
+            return urlComponents.GroupBy(pair => pair[0]).ToDictionary(group => group.Key, group => group.First()[1]);
         }
 
         public static string GetUrlAndPath(string url)

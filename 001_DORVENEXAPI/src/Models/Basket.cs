@@ -33,9 +33,9 @@ namespace DORVENEX.API.Models
         [JsonIgnore]
         public BasketData Data => new BasketData
         {
-            BasketStatus = BasketStatus.Clone() as BasketStatus,
-            CustomerStatus = CustomerStatus.Clone() as CustomerStatus,
-            ServerStatus = ServerStatus.Clone() as ServerStatus,
+            BasketStatus = BasketStatus?.Clone() as BasketStatus,
+            CustomerStatus = CustomerStatus?.Clone() as CustomerStatus,
+            ServerStatus = ServerStatus?.Clone() as ServerStatus,
             CheckoutUrl = BasketData?.CheckoutUrl,
             Products = BasketData?.Products ?? new List<BasketProduct>(),
             TotalPrice = BasketData?.TotalPrice ?? 0

@@ -15,9 +15,9 @@ namespace DORVENEX.API.Models
             {
                 return new WishlistData
                 {
-                    WishlistStatus = WishlistStatus.Clone() as WishlistStatus,
-                    CustomerStatus = CustomerStatus.Clone() as CustomerStatus,
-                    ServerStatus = ServerStatus.Clone() as ServerStatus,
+                    WishlistStatus = WishlistStatus?.Clone() as WishlistStatus,
+                    CustomerStatus = CustomerStatus?.Clone() as CustomerStatus,
+                    ServerStatus = ServerStatus?.Clone() as ServerStatus,
                     Wishlist  = WishlistData
                 };
             }

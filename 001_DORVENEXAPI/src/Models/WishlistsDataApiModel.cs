@@ -17,9 +17,9 @@ namespace DORVENEX.API.Models
             {
                 var o = new WishlistsData
                 {
-                    WishlistStatus = WishlistStatus.Clone() as WishlistStatus,
-                    CustomerStatus = CustomerStatus.Clone() as CustomerStatus,
-                    ServerStatus = ServerStatus.Clone() as ServerStatus,
+                    WishlistStatus = WishlistStatus?.Clone() as WishlistStatus,
+                    CustomerStatus = CustomerStatus?.Clone() as CustomerStatus,
+                    ServerStatus = ServerStatus?.Clone() as ServerStatus,
                 };
                 if (Wishlists  != null)
                 {

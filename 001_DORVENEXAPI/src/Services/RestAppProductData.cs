@@ -29,7 +29,7 @@ namespace DORVENEX.API.Services
             var action = _apiUrlProvider.GetUrl(GetProductAction);
             var response = await _restService.Post<ProductDataApiModel>(action, data, true, accessToken);
 
-            if (response.Success && response.Data.ServerStatus.IsSuccess)
+            if (response.Success && response.Data?.ServerStatus?.IsSuccess == true)
                 return response.Data.ProductData;
 
             return null;
@@ -45,7 +45,7 @@ namespace DORVENEX.API.Services
             var action = _apiUrlProvider.GetUrl(GetProductAction);
             var response = await _restService.Post<ProductDataApiModel>(action, data, true, accessToken);
 
-            if (response.Success && response.Data.ServerStatus.IsSuccess)
+            if (response.Success && response.Data?.ServerStatus?.IsSuccess == true)
                 return response.Data.ProductData;
 
             return null;

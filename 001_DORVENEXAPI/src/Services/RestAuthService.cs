@@ -73,7 +73,7 @@ namespace DORVENEX.API.Services
         public async Task<SessionData> GetSessionData(string accessToken)
         {
             var action = _apiUrlProvider.GetUrl(GetSessionDataAction);
-            var response = await _restService.Get<SessionData>(action, null, false, null);
+            var response = await _restService.Get<SessionData>(action, null, false, accessToken);
 
             if (response.Success)
                 return response.Data;

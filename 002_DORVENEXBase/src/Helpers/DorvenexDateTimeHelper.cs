@@ -36,7 +36,7 @@ namespace DORVENEX.Base.Helpers
                 return null;
             }
 
-            return dateTime.Value.ToString(DorvenexDateTimeFormat);
+            return dateTime.Value.ToString(DorvenexDateTimeFormat, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -1,7 +1,8 @@
 /*
  * Caches values in one static dictionary keyed by MemoryCacheKey, so every instance shares the
  * same entries. Retrieve first reads through Get. On a miss it awaits the caller's loader and
- * stores any non-default result with Save. Writes and removals run under a lock.
+ * stores any non-default result with Save. Reads, writes and removals run under one lock that all
+ * instances share, as they share the dictionary.
  */
 using System;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace DORVENEX.Common.Services
 {
     public class MemoryCacheService : IMemoryCacheService
     {
-        private object _lock = new object();
+        private static readonly object _lock = new object();
         public MemoryCacheService()
         {
         }
@@ -26,12 +27,15 @@ namespace DORVENEX.Common.Services
 
         public T Get<T>(MemoryCacheKey key)
         {
-            if (!_storage.ContainsKey(key))
+            lock (_lock)
             {
-                return default(T);
+                if (!_storage.ContainsKey(key))
+                {
+                    return default(T);
+                }
+                // If the stored value is of another type, this cast throws InvalidCastException.
+                return (T)_storage[key];
             }
-            // If the stored value is of another type, this cast throws InvalidCastException.
-            return (T)_storage[key];
         }
 
         public async Task<T> Retrieve<T>(MemoryCacheKey key, Func<Task<T>> retrievalFunction)
@@ -69,7 +73,10 @@ namespace DORVENEX.Common.Services
 
         public bool ContainsValue(MemoryCacheKey key)
         {
-            return _storage.ContainsKey(key);
+            lock (_lock)
+            {
+                return _storage.ContainsKey(key);
+            }
         }
     }
 }
