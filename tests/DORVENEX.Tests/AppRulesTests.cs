@@ -142,6 +142,13 @@ namespace DORVENEX.Tests
 
             allowed = false;
             Assert.False(command.CanExecute(null));
+
+            var values = new List<object>();
+            var flag = new RelayCommand<bool>(value => values.Add(value), value => true);
+            Assert.False(flag.CanExecute(null));
+            flag.Execute("True");
+            new RelayCommand<int>(value => values.Add(value)).Execute(null);
+            Assert.Equal(new object[] { true, 0 }, values);
         }
 
         [Fact]
@@ -181,6 +188,9 @@ namespace DORVENEX.Tests
             Assert.True(EqualityHelper.CheckEnumerable(local, new[] { ("20001", 3), ("10001", 2) }));
             Assert.False(EqualityHelper.CheckEnumerable(local, new[] { ("10001", 2), ("20001", 4) }));
             Assert.False(EqualityHelper.CheckEnumerable(local, new[] { ("10001", 2) }));
+
+            Assert.True(EqualityHelper.Compare(new { Lines = new List<int> { 2, 3 } }, new { Lines = new List<int> { 2, 3 } }));
+            Assert.False(EqualityHelper.Compare(new { Lines = new List<int> { 2, 3 } }, new { Lines = new List<int> { 2, 4 } }));
         }
 
         private sealed class Result : IRestResult<bool>

@@ -1,7 +1,8 @@
 /*
  * Picks the button's look from named shared styles. Setting ButtonType runs
  * HandleButtonTypeChanged, which swaps in the matching preset or clears it for Custom. Disabling
- * saves the current style in _lastActiveStyle and applies an inactive style layered on it.
+ * saves the current style in _lastActiveStyle and applies a new style with the inactive setters,
+ * layered on it, so the shared inactive style stays as it is.
  * Enabling puts the saved style back.
  */
 using DORVENEX.Common.Utils;
@@ -76,10 +77,11 @@ namespace DORVENEX.Common.Controls
                 else
                 {
                     this._lastActiveStyle = this.Style;
-                    var newStyle = ResourceHelper.GetStyle("inactiveButtonStyle");
-                    // Basing the inactive style on the saved one keeps the saved style's setters
+                    var newStyle = new Style(typeof(Button)) { BasedOn = this._lastActiveStyle };
+                    // Basing the inactive setters on the saved style keeps the saved style's setters
                     // wherever the inactive style doesn't override them.
-                    newStyle.BasedOn = this._lastActiveStyle;
+                    foreach (var setter in ResourceHelper.GetStyle("inactiveButtonStyle").Setters)
+                        newStyle.Setters.Add(setter);
                     this.Style = newStyle;
                 }
             }

@@ -63,6 +63,7 @@ namespace DORVENEX.Common.Controls
 				{
 					x = 0;
 					y += biggestY;
+					biggestY = 0;
 					if (currentSlice.Count > 0)
 					{
 						returnValue.Add(currentSlice);

@@ -86,7 +86,8 @@ namespace DORVENEX.Common.Controls
 		{
 			if (MinValue == null && MaxValue == null)
 			{
-				Behaviors.Clear();
+				foreach (var minMaxBehavior in Behaviors.OfType<EntryWithMinMaxValueBehavior>().ToList())
+					Behaviors.Remove(minMaxBehavior);
 				return;
 			}
 

@@ -155,10 +155,11 @@ namespace DORVENEX.Common.Services
 
         public void HideDialogs()
         {
-            foreach (CancellationTokenSource cts in CancellationTokenSources)
+            foreach (CancellationTokenSource cts in CancellationTokenSources.ToArray())
             {
                 cts.Cancel();
             }
+            CancellationTokenSources.Clear();
         }
 
         public Task ShowError(Exception exception)
@@ -178,7 +179,7 @@ namespace DORVENEX.Common.Services
             CancellationTokenSources.Add(tokenSource);
             try
             {
-                bool r = await _userDialogs.ConfirmAsync(message, okText: Resources.Button_RemoveText, cancelText: Resources.ButtonCancelText);
+                bool r = await _userDialogs.ConfirmAsync(message, okText: Resources.Button_RemoveText, cancelText: Resources.ButtonCancelText, cancelToken: tokenSource.Token);
                 CancellationTokenSources.Remove(tokenSource);
                 return r;
             }

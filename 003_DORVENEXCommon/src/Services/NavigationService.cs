@@ -63,7 +63,7 @@ namespace DORVENEX.Common.Services
                 return;
             }
 
-            Page page = Resolve(url);
+            Page page = await Resolve(url);
             if (page == null)
             {
                 return;
@@ -160,7 +160,7 @@ namespace DORVENEX.Common.Services
         private async Task ReloadPage(Page page)
         {
             IBaseViewModel baseViewModel = page.BindingContext as IBaseViewModel;
-            await baseViewModel?.Reload();
+            await (baseViewModel?.Reload() ?? Task.FromResult(true));
         }
 
         public bool IsApplicationUrl(string url)
@@ -168,7 +168,7 @@ namespace DORVENEX.Common.Services
             return UrlNavigationHelper.IsApplicationUrl(url);
         }
 
-        public Page Resolve(string url)
+        public async Task<Page> Resolve(string url)
         {
             var urlNavigation = UrlNavigationHelper.ResolveListener(url);
 
@@ -180,7 +180,7 @@ namespace DORVENEX.Common.Services
             if (urlNavigation.Tab != TabType.None)
             {
                 _trackingService.Track(new HomePageNavigationTrackingData {NavigatedPageUrl = url});
-                ResetNavigationStack(urlNavigation.Tab);
+                await ResetNavigationStack(urlNavigation.Tab);
                 MessagingCenter.Send<object, int>(this, "DisplayTab", (int) urlNavigation.Tab);
                 if (urlNavigation.IsRootPage)
                 {

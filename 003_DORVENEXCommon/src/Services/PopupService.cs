@@ -62,7 +62,7 @@ namespace DORVENEX.Common.Services
 			var page = PageHelper.GetCurrentPage();
 			var currentModal = PageHelper.GetCurrentModal(page);
 
-			var popupPage = PopupRegistration.GetCustomPopup(PopupType.QuickEditProductQuantity);
+			var popupPage = PopupRegistration.GetCustomPopup(popupType);
 			popupPage.BindingContext = popupViewModel;
 
 			popupPage.Disappearing += (sender, e) =>

@@ -150,7 +150,7 @@ namespace DORVENEX.Common.Services
                         };
 
                         var existingProductWishlist = await _restWishlistService.GetWishlist(authCallData.AccessCode, w.WishlistId);
-                        if (existingProductWishlist.Data.Wishlist.Products.Any(x => x.ProductId == products.First().ProductId))
+                        if (existingProductWishlist?.Data?.Wishlist?.Products?.Any(x => x.ProductId == products.First().ProductId) == true)
                         {
                             ShowToast(Resources.Wishlist_ProductAlreadyExists);
                             return;
@@ -325,6 +325,12 @@ namespace DORVENEX.Common.Services
                     if (wishlistData.WishlistStatus.IsSuccess)
                     {
                         SaveWishlistInRepository(resultWishlist);
+
+                        // save directly in repository, under the stored entry's id
+                        wishlist.Name = promtResult.Value;
+                        wishlist.Id = _repositoryWishlistEntity.GetAll(w => w.UserId == wishlist.UserId && w.WishlistId == wishlist.WishlistId).First().Id;
+                        _repositoryWishlistEntity.Save(_mapper.Map(wishlist));
+
                         ShowToast(string.Format(Resources.Wishlist_RenamedFormat, promtResult.Value));
                         RaiseWishListsChanged();
                     }
@@ -340,10 +346,6 @@ namespace DORVENEX.Common.Services
                 };
 
                 await _userService.EnsureAuth(call);
-
-                // save directly in repository
-                wishlist.Name = promtResult.Value;
-                _repositoryWishlistEntity.Save(_mapper.Map(wishlist));
             }
         }
 

@@ -1,9 +1,10 @@
 /*
- * Compares objects by value. Compare recurses through the declared properties of class instances
- * and uses Equals for value types and strings. CheckEnumerable compares two sequences by count and
- * set difference.
+ * Compares objects by value. Compare recurses through the items of collections and the declared
+ * properties of other class instances, and uses Equals for value types and strings.
+ * CheckEnumerable compares two sequences as multisets: each item must occur as often in both.
  */
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -14,10 +15,8 @@ namespace DORVENEX.Common.Utils
     {
         public static bool CheckEnumerable<T>(IEnumerable<T> enumerable1, IEnumerable<T> enumerable2)
         {
-            // Except works on distinct values, so duplicates are not matched one to one. For
-            // example, {1,1,2} and {1,2,2} both have three items and nothing in the first is
-            // missing from the second, so the result is true.
-            return enumerable1.Count() == enumerable2.Count() && !enumerable1.Except(enumerable2).Any();
+            // Duplicates are matched one to one: {1,1,2} and {1,2,2} differ.
+            return enumerable1.Count() == enumerable2.Count() && enumerable1.GroupBy(item => item).All(group => enumerable2.Count(item => Equals(item, group.Key)) == group.Count());
         }
 
         public static bool Compare(object obj, object another)
@@ -36,6 +35,14 @@ namespace DORVENEX.Common.Utils
             if (!obj.GetType().GetTypeInfo().IsClass || obj is string)
             {
                 return obj.Equals(another);
+            }
+
+            // collections compare item by item, in order
+            if (obj is IEnumerable items)
+            {
+                var otherItems = ((IEnumerable)another).Cast<object>().ToList();
+                var itemList = items.Cast<object>().ToList();
+                return itemList.Count == otherItems.Count && itemList.Zip(otherItems, Compare).All(equal => equal);
             }
 
             // object type comparison using reflection

@@ -80,8 +80,9 @@ namespace DORVENEX.Common.Utils {
 
 		public virtual bool CanExecute(object parameter) {
 			// All three gates must pass, and the predicate runs only after the first two have
-			// passed; a null predicate allows execution.
-			return !this.IsExecuting && this.CanExecuteOnPrivilege && (_canExecute == null || _canExecute((T)parameter));
+			// passed; a null predicate allows execution, and a parameter that is no T (null for a
+			// value type) does not.
+			return !this.IsExecuting && this.CanExecuteOnPrivilege && (_canExecute == null || (parameter is T || parameter == null && default(T) == null) && _canExecute((T)parameter));
 		}
 
 		public async void Execute(object parameter) {
@@ -93,9 +94,9 @@ namespace DORVENEX.Common.Utils {
 			this.RaiseCanExecuteChanged();
 
 			try {
-				// A non-null argument of the wrong type returns without running the action, and
-				// the finally block still clears the flag.
-				if (parameter != null && !(parameter is T)) return;
+				// A non-null argument of the wrong type returns without running the action, unless
+				// T is bool and it is parsed below; the finally block still clears the flag.
+				if (parameter != null && !(parameter is T) && typeof(T) != typeof(bool)) return;
 
 				if (typeof(T) == typeof(bool) && parameter != null) {
 					bool b;
@@ -106,7 +107,7 @@ namespace DORVENEX.Common.Utils {
 					}
 				}
 
-				await Execute((T)parameter);
+				await Execute(parameter is T value ? value : default(T));
 			} finally {
 				// This runs on every exit path, including early returns and exceptions, so the
 				// command never stays locked.

@@ -42,6 +42,7 @@ namespace DORVENEX.Common.ViewModels
 
 		public override async Task Reload()
 		{
+			_categoryList = null;
 			await InitCategories();
 		}
 

@@ -2,6 +2,7 @@ using DORVENEX.API.Interfaces;
 using DORVENEX.API.Models;
 using DORVENEX.Common.Interfaces.Services;
 using System.Threading.Tasks;
+using Xamarin.Forms;
 
 namespace DORVENEX.Common.ViewModels
 {
@@ -25,7 +26,7 @@ namespace DORVENEX.Common.ViewModels
 
         protected virtual Task SetUrl()
         {
-            return Task.Run(() => { return base.Url = GetUrl(); });
+            return Device.InvokeOnMainThreadAsync(() => { base.Url = GetUrl(); });
         }
 
         protected override void OnInitialize(TParam parameter)

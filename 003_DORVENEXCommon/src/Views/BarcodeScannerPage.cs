@@ -114,7 +114,7 @@ namespace DORVENEX.Common.Views
             Task.Run(async () => 
             {
                 await Task.Delay(ScanningDelay);
-                _zxing.IsAnalyzing = true;
+                Device.BeginInvokeOnMainThread(() => _zxing.IsAnalyzing = !IsScannerClosed);
             });
         }
 

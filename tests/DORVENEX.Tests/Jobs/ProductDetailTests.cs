@@ -13,12 +13,13 @@ namespace DORVENEX.Tests.Jobs
             var output = phone.Run("tap Anmelden", "type LoginName mueller", "type Password grill123", "link 5",
                 "tap In den Warenkorb", "type Quantity 3", "tap OK",
                 "tap Auf die Merkliste", "tap Merkliste anlegen", "answer Sommerfest",
-                "link 1", "tap Auf die Merkliste", "tap Sommerfest",
+                "link 1", "tap Auf die Merkliste", "offline", "tap Sommerfest", "online", "tap Erneut versuchen", "tap Sommerfest",
                 "tab Warenkorb", "answer OK", "screen");
 
             Assert.Contains("toast: Cola wurde in den Warenkorb gelegt.", Phone.After(output, "tap OK"));
             Assert.Contains("toast: Cola wurde auf die Merkliste gesetzt.", Phone.After(output, "answer Sommerfest"));
-            Assert.Contains("toast: Mineralwasser still wurde auf die Merkliste gesetzt.", Phone.After(output, "tap Sommerfest"));
+            Assert.DoesNotContain("error:", output);
+            Assert.Contains("toast: Mineralwasser still wurde auf die Merkliste gesetzt.", output.Substring(output.IndexOf("> tap Erneut versuchen")));
             var basket = Phone.After(output, "screen");
             Assert.Contains("1 Artikel im Warenkorb", basket);
             Assert.Contains("[Menge: 3]", basket);

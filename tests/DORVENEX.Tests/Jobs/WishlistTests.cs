@@ -20,7 +20,7 @@ namespace DORVENEX.Tests.Jobs
         {
             await using var phone = await Phone.Start();
 
-            var output = phone.Run(LogIn.Concat(CreateGrillabendWithAScannedProduct).Concat(new[] { "screen",
+            var output = phone.Run(LogIn.Concat(CreateGrillabendWithAScannedProduct).Concat(new[] { "screen", "tap Grillabend", "back",
                 "tap Bearbeiten", "tap Grillabend", "answer Umbenennen", "answer Party", "screen",
                 "tap Party", "answer Alle entfernen", "answer Entfernen", "screen",
                 "tap Party", "answer Entfernen", "answer Entfernen", "screen" }).ToArray());
@@ -34,6 +34,7 @@ namespace DORVENEX.Tests.Jobs
             Assert.Contains("- Party\n  0 Artikel\n", screens[3]);
             Assert.Contains("toast: Die Merkliste wurde entfernt.", screens[3]);
             Assert.Contains("Keine Merklisten", screens[4]);
+            Assert.DoesNotContain("toast: Die Merkliste existiert nicht mehr.", output);
         }
 
         [Fact]
@@ -80,11 +81,14 @@ namespace DORVENEX.Tests.Jobs
             await using var phone = await Phone.Start();
 
             var output = phone.Run(LogIn.Concat(new[] { "tab Merklisten", "tap Merkliste anlegen", "answer Party",
-                "tap Neue Merkliste", "answer Party", "answer OK", "tap Neue Merkliste", "answer", "answer OK", "screen" }).ToArray());
+                "tap Neue Merkliste", "answer Party", "answer OK", "tap Neue Merkliste", "answer", "answer OK", "screen",
+                "tap Bearbeiten", "tap Party", "answer Umbenennen", "answer Fest", "tap Fest", "answer Umbenennen", "answer Feier",
+                "tap Fertig", "tap Neue Merkliste", "answer Fest" }).ToArray());
 
             Assert.Contains("dialog: alert: \"Name vergeben\" \"Eine Merkliste mit diesem Namen gibt es schon.\"", output);
             Assert.Contains("dialog: alert: \"Name fehlt\" \"Bitte geben Sie einen Namen ein.\"", output);
             Assert.Contains("toolbar: [Bearbeiten]\n- Party\n  0 Artikel\n[Neue Merkliste]\n", Phone.After(output, "screen"));
+            Assert.Contains("toast: Merkliste Fest wurde angelegt.", output.Substring(output.IndexOf("> tap Fertig")));
         }
     }
 }

@@ -34,7 +34,7 @@ namespace DORVENEX.Common.ViewModels.Tabs
 
         private List<MyAccountOption> _accountOptions;
         /// <summary>
-        /// Holds the last value written through the setter, seeded in the constructor. It is used
+        /// Holds the service's state, read again before each write through the setter. It is used
         /// only to decide whether the service must be switched; the getter never reads it.
         /// </summary>
         private bool _pushNotifications;
@@ -103,7 +103,8 @@ namespace DORVENEX.Common.ViewModels.Tabs
             set
             {
                 // The service is switched only when SetProperty reports a change against the
-                // cached field, so writing the same value twice switches it once.
+                // service's current state, so writing the same value twice switches it once.
+                _pushNotifications = _pushNotificationService.ArePushNotificationsEnabled();
                 if (SetProperty(ref _pushNotifications, value))
                 {
                     if (value)

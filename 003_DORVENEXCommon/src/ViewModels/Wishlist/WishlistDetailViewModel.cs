@@ -50,8 +50,6 @@ namespace DORVENEX.Common.ViewModels.Wishlist
 
             _productEditViewModel = productEditViewModel;
 
-            _wishlistService.WishListsChanged += (sender, e) => LoadProducts(Parameter);
-
             _productEditViewModel.SetHost(this);
 
             IsEmpty = false;
@@ -187,6 +185,8 @@ namespace DORVENEX.Common.ViewModels.Wishlist
         {
             base.AttachEvents();
 
+            _wishlistService.WishListsChanged += OnWishListsChanged;
+
             if (Products != null)
                 Products.CollectionChanged += Products_CollectionChanged;
         }
@@ -194,6 +194,8 @@ namespace DORVENEX.Common.ViewModels.Wishlist
         protected override void DetachEvents()
         {
             base.DetachEvents();
+
+            _wishlistService.WishListsChanged -= OnWishListsChanged;
 
             if (Products != null)
                 Products.CollectionChanged -= Products_CollectionChanged;
@@ -211,6 +213,11 @@ namespace DORVENEX.Common.ViewModels.Wishlist
         private void Products_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             ProductsChanged();
+        }
+
+        private void OnWishListsChanged(object sender, EventArgs e)
+        {
+            LoadProducts(Parameter);
         }
 
         #endregion
