@@ -324,13 +324,9 @@ namespace DORVENEX.Common.Services
 
                     if (wishlistData.WishlistStatus.IsSuccess)
                     {
+                        // saves the new name in the stored entry; the shown wishlist takes it too
                         SaveWishlistInRepository(resultWishlist);
-
-                        // save directly in repository, under the stored entry's id
                         wishlist.Name = promtResult.Value;
-                        wishlist.Id = _repositoryWishlistEntity.GetAll(w => w.UserId == wishlist.UserId && w.WishlistId == wishlist.WishlistId).First().Id;
-                        _repositoryWishlistEntity.Save(_mapper.Map(wishlist));
-
                         ShowToast(string.Format(Resources.Wishlist_RenamedFormat, promtResult.Value));
                         RaiseWishListsChanged();
                     }
