@@ -18,9 +18,9 @@ namespace DORVENEX.DAL.Services
 
         #region constructors
 
-        public Repository(ISqLiteConnectionProvider _sqLiteConnectionProvider)
+        public Repository(ISqLiteConnectionProvider sqLiteConnectionProvider)
         {
-            _connection = _sqLiteConnectionProvider.GetConnection();
+            _connection = sqLiteConnectionProvider.GetConnection();
             _connection.CreateTable<T>();
         }
 
