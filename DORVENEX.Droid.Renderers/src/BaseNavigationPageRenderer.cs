@@ -23,8 +23,6 @@ namespace DORVENEX.Droid.Renderers
                 var drawableId = (int) typeof (Resource.Drawable).GetField (page.IcoCloseModal).GetValue (null);
                 var drawable = Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop ? Context.Resources.GetDrawable(drawableId, Context.Theme) : Context.Resources.GetDrawable(drawableId);
                 var toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
-
-                var act = (Xamarin.Forms.Platform.Android.FormsAppCompatActivity)Context;
                 toolbar.NavigationIcon = drawable;
 
             }
