@@ -25,7 +25,7 @@ namespace DORVENEX.Tests
         [Fact]
         public void ParseReadsTheQueryOfAnEscapedUrl()
         {
-            var parsed = QueryStringHelper.ParseQueryStirng("https://shop.example/x?ViewAction=Login&amp;name=J%C3%BCrgen%20M&loginToken=ab%2Fc&flag&q=salt%20%26%20pepper&sum=a%3Db");
+            var parsed = QueryStringHelper.ParseQueryString("https://shop.example/x?ViewAction=Login&amp;name=J%C3%BCrgen%20M&loginToken=ab%2Fc&flag&q=salt%20%26%20pepper&sum=a%3Db");
 
             Assert.Equal(new Dictionary<string, string> { { "ViewAction", "Login" }, { "name", "Jürgen M" }, { "loginToken", "ab/c" }, { "q", "salt & pepper" }, { "sum", "a=b" } }, parsed);
         }

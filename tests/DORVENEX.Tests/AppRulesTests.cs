@@ -85,7 +85,7 @@ namespace DORVENEX.Tests
             var url = new CategoryService(null).GetProductListUrl("http://shop/Categories/110?OrderBy=Name&OrderDesc=0&ViewMode=list", sortOrders);
 
             Assert.StartsWith("http://shop/Categories/110?", url);
-            Assert.Equal(new Dictionary<string, string> { { "ViewMode", "list" }, { "OrderBy", "ListPrice" } }, DORVENEX.API.Helpers.QueryStringHelper.ParseQueryStirng(url));
+            Assert.Equal(new Dictionary<string, string> { { "ViewMode", "list" }, { "OrderBy", "ListPrice" } }, DORVENEX.API.Helpers.QueryStringHelper.ParseQueryString(url));
         }
 
         [Fact]

@@ -58,7 +58,7 @@ namespace DORVENEX.Common.Services
       public string GetProductListUrl(string url, CategorySortOrders sortOrders)
       {
          var urlAndPath = QueryStringHelper.GetUrlAndPath(url);
-         var queryParameters = QueryStringHelper.ParseQueryStirng(url);
+         var queryParameters = QueryStringHelper.ParseQueryString(url);
          var allQueryParameters = sortOrders.SortOrders.SelectMany(m => m.QueryParameters.Keys).Distinct().ToList();
          // Remove all the query parameters related to the sort orders
          foreach (var parameter in allQueryParameters)

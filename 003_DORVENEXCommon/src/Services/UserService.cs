@@ -99,7 +99,7 @@ namespace DORVENEX.Common.Services
 				await Logout(false);
 			}
 
-			var urlProps = QueryStringHelper.ParseQueryStirng(url);
+			var urlProps = QueryStringHelper.ParseQueryString(url);
 			var loginToken = urlProps.ContainsKey("loginToken") ? urlProps["loginToken"] : null;
 
 			return !string.IsNullOrEmpty(loginToken) && await LoginAction(() => _restAuthService.Login(loginToken));

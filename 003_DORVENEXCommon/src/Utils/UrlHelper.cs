@@ -53,7 +53,7 @@ namespace DORVENEX.Common.Utils
         {
             var simpleUrl = QueryStringHelper.GetUrlAndPath(url);
 
-            var parameters = QueryStringHelper.ParseQueryStirng(url) ?? new Dictionary<string, string>();
+            var parameters = QueryStringHelper.ParseQueryString(url) ?? new Dictionary<string, string>();
 
             // Any existing refreshTimeSpan entry is replaced, so repeated calls leave one
             // parameter holding the latest date.Ticks as a decimal string, rebuilt onto simpleUrl
@@ -70,7 +70,7 @@ namespace DORVENEX.Common.Utils
 
         public static string GetQueryStringValue(string url, string parameterName)
         {
-            var parameters = QueryStringHelper.ParseQueryStirng(url);
+            var parameters = QueryStringHelper.ParseQueryString(url);
 
             // Returns null both when the query cannot be parsed and when the name is absent.
             if (parameters == null || !parameters.ContainsKey(parameterName))

@@ -7,15 +7,15 @@ namespace DORVENEX.API.Helpers
 {
     public static class QueryStringHelper
     {
-        public static string ToQueryString(IEnumerable<KeyValuePair<string, string>> parmeters)
+        public static string ToQueryString(IEnumerable<KeyValuePair<string, string>> parameters)
         {
-            using (var content = new FormUrlEncodedContent(parmeters))
+            using (var content = new FormUrlEncodedContent(parameters))
             {
                 return content.ReadAsStringAsync().Result;
             }
         }
 
-        public static IDictionary<string, string> ParseQueryStirng(string url)
+        public static IDictionary<string, string> ParseQueryString(string url)
         {
             url = url.Replace("&amp;", "&");
             int splitIndex = url.IndexOf("?", StringComparison.Ordinal);

@@ -15,7 +15,7 @@ namespace DORVENEX.API.Models
         {
             get
             {
-                var o = new WishlistsData
+                var wishlistsData = new WishlistsData
                 {
                     WishlistStatus = WishlistStatus?.Clone() as WishlistStatus,
                     CustomerStatus = CustomerStatus?.Clone() as CustomerStatus,
@@ -23,9 +23,9 @@ namespace DORVENEX.API.Models
                 };
                 if (Wishlists  != null)
                 {
-                    o.Wishlists.AddRange(Wishlists);
+                    wishlistsData.Wishlists.AddRange(Wishlists);
                 }
-                return o;
+                return wishlistsData;
             }
         }
     }

@@ -53,11 +53,11 @@ namespace DORVENEX.API.Services
             await _restService.Post<object>(action, data, false, null);
         }
 
-        public async Task<string> Refresh(string refershToken)
+        public async Task<string> Refresh(string refreshToken)
         {
             Dictionary<string, object> data = new Dictionary<string, object>
             {
-                { "RefreshToken", refershToken },
+                { "RefreshToken", refreshToken },
 
             };
 

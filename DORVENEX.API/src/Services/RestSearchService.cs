@@ -40,11 +40,11 @@ namespace DORVENEX.API.Services
 
         public async Task<string> FormatSearchUrl(string phase)
         {
-            var ffsp = await GetFactFinderSearchParams();
-            if (ffsp == null)
+            var searchParams = await GetFactFinderSearchParams();
+            if (searchParams == null)
                 return null;
 
-            return ffsp.GetFormattedUrl(phase);
+            return searchParams.GetFormattedUrl(phase);
         }
 
         private async Task<FactFinderSearchParams> GetFactFinderSearchParams()
