@@ -29,7 +29,7 @@ using Product = DORVENEX.Common.Models.Product;
 
 namespace DORVENEX.Tests
 {
-    // The rules of the app part (003) that its jobs rest on, with the app's own classes and small fakes.
+    // The rules of the app part (DORVENEX.Common) that its jobs rest on, with the app's own classes and small fakes.
     public class AppRulesTests
     {
         static AppRulesTests()
