@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DORVENEX.Common.ViewModels;
 using DORVENEX.Common.ViewModels.Auth;
 using DORVENEX.Common.ViewModels.Calc;
-using DORVENEX.Common.ViewModels.MyAcount;
+using DORVENEX.Common.ViewModels.MyAccount;
 using DORVENEX.Common.ViewModels.Tabs;
 using DORVENEX.Common.ViewModels.Wishlist;
 using DORVENEX.Common.Views;

@@ -5,21 +5,21 @@ using DORVENEX.Common.Interfaces.Data;
 using DORVENEX.Common.Interfaces.Services;
 using DORVENEX.Common.Strings;
 
-namespace DORVENEX.Common.ViewModels.MyAcount
+namespace DORVENEX.Common.ViewModels.MyAccount
 {
-    public class MyOrdersPageViewModel : BaseStaticWebViewViewModel<object>
+    public class ProfileManagementPageViewModel : BaseStaticWebViewViewModel<object>
     {
         #region private fields
         private IUserService _userService;
         #endregion
 
         #region Construtor
-        public MyOrdersPageViewModel(INavigationService navigationService,
-            IDialogService dialogService, IRestUrlsService restUrlsService, IUserService userService) 
-                : base(navigationService, dialogService, restUrlsService)
+        public ProfileManagementPageViewModel(INavigationService navigationService,
+            IDialogService dialogService, IRestUrlsService restUrlsService, IUserService userService)
+            : base(navigationService, dialogService, restUrlsService)
         {
             _userService = userService;
-            Title = Resources.MyAccount_MyOrders;
+            Title = Resources.MyAccount_ProfilManage;
         }
         #endregion
 
@@ -29,7 +29,7 @@ namespace DORVENEX.Common.ViewModels.MyAcount
             return _userService.EnsureAuth(async () =>
             {
                 await _userService.UpdateCustomerData();
-                Url = _userService.CurrentUser.MyOrdersUrl;
+                Url = _userService.CurrentUser.ChangePasswordUrl;
             });
         }
         #endregion

@@ -5,21 +5,21 @@ using DORVENEX.Common.Interfaces.Data;
 using DORVENEX.Common.Interfaces.Services;
 using DORVENEX.Common.Strings;
 
-namespace DORVENEX.Common.ViewModels.MyAcount
+namespace DORVENEX.Common.ViewModels.MyAccount
 {
-    public class ProfileManagementPageViewModel : BaseStaticWebViewViewModel<object>
+    public class MyOrdersPageViewModel : BaseStaticWebViewViewModel<object>
     {
         #region private fields
         private IUserService _userService;
         #endregion
 
         #region Construtor
-        public ProfileManagementPageViewModel(INavigationService navigationService,
-            IDialogService dialogService, IRestUrlsService restUrlsService, IUserService userService)
-            : base(navigationService, dialogService, restUrlsService)
+        public MyOrdersPageViewModel(INavigationService navigationService,
+            IDialogService dialogService, IRestUrlsService restUrlsService, IUserService userService) 
+                : base(navigationService, dialogService, restUrlsService)
         {
             _userService = userService;
-            Title = Resources.MyAccount_ProfilManage;
+            Title = Resources.MyAccount_MyOrders;
         }
         #endregion
 
@@ -29,7 +29,7 @@ namespace DORVENEX.Common.ViewModels.MyAcount
             return _userService.EnsureAuth(async () =>
             {
                 await _userService.UpdateCustomerData();
-                Url = _userService.CurrentUser.ChangePasswordUrl;
+                Url = _userService.CurrentUser.MyOrdersUrl;
             });
         }
         #endregion

@@ -2,22 +2,22 @@ using DORVENEX.API.Interfaces;
 using DORVENEX.Common.Interfaces.Services;
 using DORVENEX.Common.Strings;
 
-namespace DORVENEX.Common.ViewModels.MyAcount
+namespace DORVENEX.Common.ViewModels.MyAccount
 {
-    public class ImprintPageViewModel:BaseStaticWebViewViewModel<object>
+    public class ContactPageViewModel:BaseStaticWebViewViewModel<object>
     {
         #region Construtor
-        public ImprintPageViewModel(INavigationService navigationService,
+        public ContactPageViewModel(INavigationService navigationService,
             IDialogService dialogService, IRestUrlsService restUrlsService) : base(navigationService, dialogService, restUrlsService)
         {
-            Title = Resources.MyAccount_Imprint;
+            Title = Resources.MyAccount_Contact;
         }
         #endregion
 
         #region Overrides
         protected override string GetUrl()
         {
-            return DorvenexUrls.Imprint;
+            return DorvenexUrls.Contact;
         }
         #endregion
     }

@@ -2,7 +2,7 @@ using DORVENEX.API.Interfaces;
 using DORVENEX.Common.Interfaces.Services;
 using DORVENEX.Common.Strings;
 
-namespace DORVENEX.Common.ViewModels.MyAcount
+namespace DORVENEX.Common.ViewModels.MyAccount
 {
     public class PrivacyPolicyPageViewModel:BaseStaticWebViewViewModel<object>
     {

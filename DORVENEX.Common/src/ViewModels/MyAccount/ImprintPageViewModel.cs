@@ -2,22 +2,22 @@ using DORVENEX.API.Interfaces;
 using DORVENEX.Common.Interfaces.Services;
 using DORVENEX.Common.Strings;
 
-namespace DORVENEX.Common.ViewModels.MyAcount
+namespace DORVENEX.Common.ViewModels.MyAccount
 {
-    public class ContactPageViewModel:BaseStaticWebViewViewModel<object>
+    public class ImprintPageViewModel:BaseStaticWebViewViewModel<object>
     {
         #region Construtor
-        public ContactPageViewModel(INavigationService navigationService,
+        public ImprintPageViewModel(INavigationService navigationService,
             IDialogService dialogService, IRestUrlsService restUrlsService) : base(navigationService, dialogService, restUrlsService)
         {
-            Title = Resources.MyAccount_Contact;
+            Title = Resources.MyAccount_Imprint;
         }
         #endregion
 
         #region Overrides
         protected override string GetUrl()
         {
-            return DorvenexUrls.Contact;
+            return DorvenexUrls.Imprint;
         }
         #endregion
     }
