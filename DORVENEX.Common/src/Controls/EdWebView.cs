@@ -76,7 +76,7 @@ namespace DORVENEX.Common.Controls
         #region Busy indicator properties
 
         private bool _taskIsWorking;
-        private Int32 _numberOfNavigationg;
+        private Int32 _numberOfNavigations;
 
         private TimeSpan _lastBusy = TimeSpan.MinValue;
         private TimeSpan _lastDone = TimeSpan.MaxValue;
@@ -107,10 +107,10 @@ namespace DORVENEX.Common.Controls
             {
                 if (propertyName == Xamarin.Forms.WebView.SourceProperty.PropertyName)
                 {
-                    var url = this.Source as Xamarin.Forms.UrlWebViewSource;
-                    if (url != null)
+                    var urlSource = this.Source as Xamarin.Forms.UrlWebViewSource;
+                    if (urlSource != null)
                     {
-                        this.OnNavigating(this, new Xamarin.Forms.WebNavigatingEventArgs(Xamarin.Forms.WebNavigationEvent.NewPage, this.Source, url.Url));
+                        this.OnNavigating(this, new Xamarin.Forms.WebNavigatingEventArgs(Xamarin.Forms.WebNavigationEvent.NewPage, this.Source, urlSource.Url));
                     }
                 }
             }
@@ -148,9 +148,9 @@ namespace DORVENEX.Common.Controls
         {
             lock (_lockObj)
             {
-                _numberOfNavigationg += difference;
-                if (_numberOfNavigationg < 0)
-                    _numberOfNavigationg = 0;
+                _numberOfNavigations += difference;
+                if (_numberOfNavigations < 0)
+                    _numberOfNavigations = 0;
             }
         }
 
@@ -159,7 +159,7 @@ namespace DORVENEX.Common.Controls
             var currentTimeSpan = DateTime.Now.TimeOfDay;
             var diff = currentTimeSpan.Subtract(_lastBusy).TotalMilliseconds;
 
-            return (_numberOfNavigationg != 0 && (_numberOfNavigationg != 0 && diff <= MaxBusyMiliseconds));
+            return (_numberOfNavigations != 0 && (_numberOfNavigations != 0 && diff <= MaxBusyMiliseconds));
         }
 
         private void NotifyNavigatedCommand()
@@ -189,7 +189,7 @@ namespace DORVENEX.Common.Controls
 
                 _lastBusy = TimeSpan.MinValue;
                 _lastDone = TimeSpan.MaxValue;
-                _numberOfNavigationg = 0;
+                _numberOfNavigations = 0;
             }, _cancellationToken);
 
             if (_cancellationToken.IsCancellationRequested)
@@ -200,7 +200,7 @@ namespace DORVENEX.Common.Controls
 
                 _lastBusy = TimeSpan.MinValue;
                 _lastDone = TimeSpan.MaxValue;
-                _numberOfNavigationg = 0;
+                _numberOfNavigations = 0;
             }
         }
     }

@@ -10,14 +10,14 @@ namespace DORVENEX.Common.Controls
 		protected override SizeRequest OnSizeRequest(double widthConstraint, double heightConstraint)
 		{
 			double lastX, lastY;
-			NativeLayout(widthConstraint, heightConstraint, out lastX, out lastY);
+			NaiveLayout(widthConstraint, heightConstraint, out lastX, out lastY);
 			return new SizeRequest(new Size(lastX, lastY));
 		}
 
 		protected override void LayoutChildren(double x, double y, double width, double height)
 		{
 			double lastX, lastY;
-			var arrangement = NativeLayout(width, height, out lastX, out lastY);
+			var arrangement = NaiveLayout(width, height, out lastX, out lastY);
 			foreach (var rowItems in arrangement)
 			{
 				double left = 0 + x;
@@ -35,7 +35,7 @@ namespace DORVENEX.Common.Controls
 			}
 		}
 			
-		private List<List<Tuple<View, Rectangle>>> NativeLayout(double width, double height, out double lastX, out double lastY)
+		private List<List<Tuple<View, Rectangle>>> NaiveLayout(double width, double height, out double lastX, out double lastY)
 		{
 			double x = 0;
 			double y = 0;

@@ -11,12 +11,12 @@ namespace DORVENEX.Common.Navigation
         public const string BaseAppUrl = "https://dorvenex-app/";
         public static BaseNavigationUrlListener ResolveListener(string url)
         {
-            var pattern = Listeners.FirstOrDefault(keyValuePair => Regex.IsMatch(url, FormatPattern(keyValuePair.Key)));
-            if (pattern.Value != null)
+            var entry = Listeners.FirstOrDefault(keyValuePair => Regex.IsMatch(url, FormatPattern(keyValuePair.Key)));
+            if (entry.Value != null)
             {
-                if (ContainerRegistration.Resolve(pattern.Value) is BaseNavigationUrlListener listener)
+                if (ContainerRegistration.Resolve(entry.Value) is BaseNavigationUrlListener listener)
                 {
-                    listener.UrlPattern = FormatPattern(pattern.Key);
+                    listener.UrlPattern = FormatPattern(entry.Key);
                     return listener;
                 }
             }

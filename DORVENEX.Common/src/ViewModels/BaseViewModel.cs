@@ -246,8 +246,6 @@ namespace DORVENEX.Common.ViewModels
 
         private void NotifyAppearing(bool appeared)
         {
-            var appearanceListenerInterface = typeof(IAppearanceListener).GetTypeInfo();
-
             // GetRuntimeProperties also returns non-public and inherited properties, and each
             // getter is invoked. Every property whose current value implements IAppearanceListener
             // receives the same flag, so nested view models follow their page.
@@ -255,8 +253,8 @@ namespace DORVENEX.Common.ViewModels
 
             foreach (var prop in props)
             {
-                var ial = prop.GetValue(this) as IAppearanceListener;
-                ial?.AppearingChanged(appeared);
+                var appearanceListener = prop.GetValue(this) as IAppearanceListener;
+                appearanceListener?.AppearingChanged(appeared);
             }
         }
 

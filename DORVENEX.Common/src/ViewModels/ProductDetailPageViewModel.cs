@@ -57,11 +57,11 @@ namespace DORVENEX.Common.ViewModels
         
         #region Properties
 
-        private bool _isInWhishlist;
-        public bool IsInWhishlist
+        private bool _isInWishlist;
+        public bool IsInWishlist
         {
-            get { return _isInWhishlist; }
-            set { SetProperty(ref _isInWhishlist, value); }
+            get { return _isInWishlist; }
+            set { SetProperty(ref _isInWishlist, value); }
         }
 
         private bool _addToBasketButtonVisibility;

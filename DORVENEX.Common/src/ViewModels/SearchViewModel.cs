@@ -14,7 +14,7 @@ namespace DORVENEX.Common.ViewModels
 
         private List<string> _latestSearches = null;
         private List<string> _hotSearches = null;
-        private bool _isLatesSearchSelected = true;		
+        private bool _isLatestSearchSelected = true;		
 
         public SearchViewModel(ISearchService searchService, INavigationService navigationService, ITrackingService trackingService)
             : base(navigationService)
@@ -43,19 +43,19 @@ namespace DORVENEX.Common.ViewModels
         public ICommand ListSearchCommand { get; } = null;
         public ICommand SearchBarActiveChangedCommand { get; private set; } = null;
 
-        public bool IsLatesSearchSelected
+        public bool IsLatestSearchSelected
         {
-            get { return _isLatesSearchSelected; }
+            get { return _isLatestSearchSelected; }
             set
             {
-                SetProperty(ref _isLatesSearchSelected, value);
+                SetProperty(ref _isLatestSearchSelected, value);
                 OnPropertyChanged("Items");
             }
         }
         
         public List<string> Items
         {
-            get { return _isLatesSearchSelected ? _latestSearches : _hotSearches; }
+            get { return _isLatestSearchSelected ? _latestSearches : _hotSearches; }
         }
 
         protected override async void DoOnAppearing()
@@ -64,7 +64,7 @@ namespace DORVENEX.Common.ViewModels
 
             await BusyAction(async () =>
             {
-                await UpdateLatesSearch();
+                await UpdateLatestSearches();
 
                 if (_hotSearches == null)
                 {
@@ -81,16 +81,16 @@ namespace DORVENEX.Common.ViewModels
 
         private SearchTrackingData GetSearchTrackingData(string keyword)
         {
-            return IsLatesSearchSelected ? new SearchTrackingData() { Latest = keyword } : new SearchTrackingData() { Favourites = keyword };
+            return IsLatestSearchSelected ? new SearchTrackingData() { Latest = keyword } : new SearchTrackingData() { Favourites = keyword };
         }
 
         private async Task SearchAction(string keyword)
         {
-            await UpdateLatesSearch();
+            await UpdateLatestSearches();
             await _searchService.Search(keyword);
         }
 
-        private async Task UpdateLatesSearch()
+        private async Task UpdateLatestSearches()
         {
             _latestSearches = await _searchService.GetLatestSearches();
             OnPropertyChanged("Items");
@@ -98,7 +98,7 @@ namespace DORVENEX.Common.ViewModels
 
         private void SelectPrompt()
         {
-            IsLatesSearchSelected = !IsLatesSearchSelected;
+            IsLatestSearchSelected = !IsLatestSearchSelected;
         }
     }
 }

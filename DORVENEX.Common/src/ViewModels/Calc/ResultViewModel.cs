@@ -120,8 +120,7 @@ namespace DORVENEX.Common.ViewModels.Calc
 				{
 					Products.CollectionChanged -= Products_CollectionChanged;
 				}
-				var calculatedProducts = new ObservableCollection<Product>(await _calculatorService.Calculate(Parameter.Category, Parameter.NumberOfPersons));
-				Products = calculatedProducts;
+				Products = new ObservableCollection<Product>(await _calculatorService.Calculate(Parameter.Category, Parameter.NumberOfPersons));
 				Products.CollectionChanged += Products_CollectionChanged;
 				if (CalculatorProductsDisclaimer == null)
 				{

@@ -171,16 +171,16 @@ namespace DORVENEX.Common.ViewModels.Tabs
 
         async Task EnsureUserIsLoggedIn()
         {
-            // TestAuthMethod is handed to EnsureAuth as the follow-up step. The login-state
+            // OnLoggedIn is handed to EnsureAuth as the follow-up step. The login-state
             // refresh happens inside it, not here.
-            await _userService.EnsureAuth(TestAuthMethod);
+            await _userService.EnsureAuth(OnLoggedIn);
         }
 
         /// <summary>
         /// Shows the message before updating state, and passes true directly instead of re-reading
         /// the service.
         /// </summary>
-        async Task TestAuthMethod()
+        async Task OnLoggedIn()
         {
             await _dialogService.ShowMessage(Resources.MyAccount_LoggedinMessage);
 

@@ -56,11 +56,11 @@ namespace DORVENEX.Common.Views.Popups
 
         private void UpdateItems()
         {
-            var ViewModel = BindingContext as EditProductAttributeViewModel;
-            if (ViewModel != null && ViewModel.Items.Any())
+            var viewModel = BindingContext as EditProductAttributeViewModel;
+            if (viewModel != null && viewModel.Items.Any())
             {
-                object selectedItem = ViewModel.SelectedItem ?? ViewModel.Items.First();
-                Items = ViewModel.Items.Select(i => new SelectableItem
+                object selectedItem = viewModel.SelectedItem ?? viewModel.Items.First();
+                Items = viewModel.Items.Select(i => new SelectableItem
                 {
                     IsSelected = i == selectedItem,
                     Item = i
@@ -73,9 +73,9 @@ namespace DORVENEX.Common.Views.Popups
 
         private void ChangeAction()
         {
-            var ViewModel = BindingContext as EditProductAttributeViewModel;
-            if (ViewModel != null)
-                ViewModel.ChangeCommand.ExecuteIfPossible((SelectedItem ?? Items.FirstOrDefault())?.Item);
+            var viewModel = BindingContext as EditProductAttributeViewModel;
+            if (viewModel != null)
+                viewModel.ChangeCommand.ExecuteIfPossible((SelectedItem ?? Items.FirstOrDefault())?.Item);
         }
 
         private SelectableItem SelectedItem
