@@ -117,11 +117,11 @@ namespace DORVENEX.Common.Services
             }
         }
 
-        private void InsertOrUpdateImage(ImageResponseModel imageResult, ImageType imageType, BackgroundImageEntity backgroundImageEntityEntity)
+        private void InsertOrUpdateImage(ImageResponseModel imageResult, ImageType imageType, BackgroundImageEntity backgroundImageEntity)
         {
             lock (RepositoryLock)
             {
-                if (backgroundImageEntityEntity == null)
+                if (backgroundImageEntity == null)
                 {
                     _backgroundImageRepository.Save(new BackgroundImageEntity
                     {
@@ -132,10 +132,10 @@ namespace DORVENEX.Common.Services
                 }
                 else
                 {
-                    backgroundImageEntityEntity.Content = imageResult.ImageBase64;
-                    backgroundImageEntityEntity.ModifiedOn =
+                    backgroundImageEntity.Content = imageResult.ImageBase64;
+                    backgroundImageEntity.ModifiedOn =
                         DorvenexDateTimeHelper.ParseToDateTime(imageResult.ModifiedOn);
-                    _backgroundImageRepository.Save(backgroundImageEntityEntity);
+                    _backgroundImageRepository.Save(backgroundImageEntity);
                 }
             }
         }

@@ -144,8 +144,8 @@ namespace DORVENEX.Common.Services
 			{
 				var localBasket = GetBasketEntity();
 				var basketProducts = _basketProductRepository.GetAll(p => p.BasketId == localBasket.Id);
-				var remoteBasket = Map(localBasket, basketProducts);
-				return callback(remoteBasket);
+				var basket = Map(localBasket, basketProducts);
+				return callback(basket);
 			}, saveCheckoutUrl, forceSynchronizeToRemote);
 		}
 

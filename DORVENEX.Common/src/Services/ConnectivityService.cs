@@ -9,8 +9,7 @@ namespace DORVENEX.Common.Services
 	{
 		public bool IsWiFiAvailable()
 		{
-			var connectionType = ConnectionType.WiFi;
-			return CrossConnectivity.Current.ConnectionTypes.Contains(connectionType);
+			return CrossConnectivity.Current.ConnectionTypes.Contains(ConnectionType.WiFi);
 		}
 
 		public bool IsAnyConnectionAvailable()

@@ -98,13 +98,11 @@ namespace DORVENEX.Common.Services
 
                 CancellationTokenSources.Remove(tokenSource);
 
-                var finalResult = new PromptResult<T>
+                return new PromptResult<T>
                 {
                     Ok = result.Ok,
                     Value = result.Ok ? await convertFunction(result.Value) : config.DefaultValue,
                 };
-
-                return finalResult;
             }
             catch (TaskCanceledException)
             {
@@ -119,9 +117,9 @@ namespace DORVENEX.Common.Services
 
             try
             {
-                string r = await _userDialogs.ActionSheetAsync(title, Resources.ButtonCancelText, null, tokenSource.Token, buttons);
+                string selectedButton = await _userDialogs.ActionSheetAsync(title, Resources.ButtonCancelText, null, tokenSource.Token, buttons);
                 CancellationTokenSources.Remove(tokenSource);
-                return r;
+                return selectedButton;
             }
             catch (TaskCanceledException)
             {
@@ -179,9 +177,9 @@ namespace DORVENEX.Common.Services
             CancellationTokenSources.Add(tokenSource);
             try
             {
-                bool r = await _userDialogs.ConfirmAsync(message, okText: Resources.Button_RemoveText, cancelText: Resources.ButtonCancelText, cancelToken: tokenSource.Token);
+                bool confirmed = await _userDialogs.ConfirmAsync(message, okText: Resources.Button_RemoveText, cancelText: Resources.ButtonCancelText, cancelToken: tokenSource.Token);
                 CancellationTokenSources.Remove(tokenSource);
-                return r;
+                return confirmed;
             }
             catch (TaskCanceledException)
             {

@@ -18,8 +18,7 @@ namespace DORVENEX.Common.Services
         public async Task<Product> GetProductByCode(string code)
         {
             var productData = await _restAppProductData.GetProductDataByCode(code, null);
-            var product = ProductMapper.Map(productData);
-            return product;
+            return ProductMapper.Map(productData);
         }
     }
 }

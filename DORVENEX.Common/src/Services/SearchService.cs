@@ -51,8 +51,7 @@ namespace DORVENEX.Common.Services
 
         public async Task<List<string>> GetHotSearches()
         {
-            List<string> result = await _restSearchProvider.GetHotSearches();
-            return result;
+            return await _restSearchProvider.GetHotSearches();
         }
 
 

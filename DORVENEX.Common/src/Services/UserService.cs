@@ -80,7 +80,7 @@ namespace DORVENEX.Common.Services
 			var authCall = CreateAuthCall<T>();
 			authCall.Callback = callback;
 			authCall.RestApiMethodNeededAuthentication = restApiCallFunction;
-			return EnsureAuth((IAuthCall) authCall);
+			return EnsureAuth(authCall);
 		}
 
 		public Task EnsureAuth(Func<Task> authAction)
@@ -89,7 +89,7 @@ namespace DORVENEX.Common.Services
 			authCall.Callback = async b => await authAction();
 			authCall.RestApiMethodNeededAuthentication = authData => Task.FromResult((IRestResult<bool>) new OkRestResult());
 
-			return EnsureAuth((IAuthCall) authCall);
+			return EnsureAuth(authCall);
 		}
 
 		public async Task<bool> LoginByUrl(string url)
@@ -129,20 +129,20 @@ namespace DORVENEX.Common.Services
 			if (IsLoggedIn)
 			{
 				var authCall = CreateAuthCall<CustomerData>();
-				authCall.Callback = arg =>
+				authCall.Callback = customerData =>
 				{
 					return Task.Run(() =>
 					{
-						CurrentUser.DorvenexId = arg.UserId;
-						CurrentUser.Name = arg.UserName;
-						CurrentUser.DorvenexCustomerId = arg.CustomerId;
-						CurrentUser.ChangePasswordUrl = arg.ChangePasswordUrl;
-						CurrentUser.MyOrdersUrl = arg.MyOrdersUrl;
+						CurrentUser.DorvenexId = customerData.UserId;
+						CurrentUser.Name = customerData.UserName;
+						CurrentUser.DorvenexCustomerId = customerData.CustomerId;
+						CurrentUser.ChangePasswordUrl = customerData.ChangePasswordUrl;
+						CurrentUser.MyOrdersUrl = customerData.MyOrdersUrl;
 						SetUserAsLoggedIn(CurrentUser);
 
 					});
 				};
-				authCall.RestApiMethodNeededAuthentication = arg => _restCustomerData.GetCustomerData(arg.AccessCode);
+				authCall.RestApiMethodNeededAuthentication = authCallData => _restCustomerData.GetCustomerData(authCallData.AccessCode);
 				return authCall.Do();
 			}
 
@@ -204,35 +204,35 @@ namespace DORVENEX.Common.Services
 
 		private async Task<bool> LoginAction(Func<Task<LoginCredentials>> loginAPIMethod)
 		{
-			var authCallData = await loginAPIMethod();
-			if (authCallData?.ServerStatus == null)
+			var loginCredentials = await loginAPIMethod();
+			if (loginCredentials?.ServerStatus == null)
 			{
 				await _errorService.ShowErrorMessage(Resources.LoginFailureErrorMessage);
 				return false;
 			}
 
-			if (authCallData.ServerStatus.IsSuccess)
+			if (loginCredentials.ServerStatus.IsSuccess)
 			{
-				if (authCallData.CustomerStatus == null)
+				if (loginCredentials.CustomerStatus == null)
 				{
 					await _errorService.ShowErrorMessage(Resources.LoginFailureErrorMessage);
 					return false;
 				}
 
-				if (authCallData.CustomerStatus.IsSuccess)
+				if (loginCredentials.CustomerStatus.IsSuccess)
 				{
-					var dorvenexId = authCallData.CustomerData.UserId;
-					var username = authCallData.CustomerData.UserName;
-					_secureStorageService.Store(dorvenexId, RefreshTokenKey, authCallData.RefreshToken);
+					var dorvenexId = loginCredentials.CustomerData.UserId;
+					var username = loginCredentials.CustomerData.UserName;
+					_secureStorageService.Store(dorvenexId, RefreshTokenKey, loginCredentials.RefreshToken);
 
 					SetUserAsLoggedIn(new DorvenexUser
 					{
-						AccessToken = authCallData.AccessToken,
+						AccessToken = loginCredentials.AccessToken,
 						Name = username,
 						DorvenexId = dorvenexId,
-						DorvenexCustomerId = authCallData.CustomerData.CustomerId,
-						MyOrdersUrl = authCallData.CustomerData.MyOrdersUrl,
-						ChangePasswordUrl = authCallData.CustomerData.ChangePasswordUrl
+						DorvenexCustomerId = loginCredentials.CustomerData.CustomerId,
+						MyOrdersUrl = loginCredentials.CustomerData.MyOrdersUrl,
+						ChangePasswordUrl = loginCredentials.CustomerData.ChangePasswordUrl
 					});
 
 					return true;

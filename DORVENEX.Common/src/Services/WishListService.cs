@@ -187,8 +187,8 @@ namespace DORVENEX.Common.Services
                         return Task.FromResult(true);
                     };
                     call.RestApiMethodNeededAuthentication = async (authCallData) => {
-                        var rqstLineItems = products.ToDictionary(p => p.ProductId, p => p.Quantity);
-                        return await _restWishlistService.AddToWishlist(authCallData.AccessCode, w.WishlistId, rqstLineItems);
+                        var lineItems = products.ToDictionary(p => p.ProductId, p => p.Quantity);
+                        return await _restWishlistService.AddToWishlist(authCallData.AccessCode, w.WishlistId, lineItems);
                     };
 
                     await _userService.EnsureAuth(call);
@@ -296,7 +296,7 @@ namespace DORVENEX.Common.Services
 
         public async Task RenameWishList(Wishlist wishlist, Func<Wishlist, Task> callback)
         {
-            var promtResult = await _dialogService.Prompt(
+            var promptResult = await _dialogService.Prompt(
                 new PromptConfig<string>
                 {
                     DefaultValue = wishlist.Name,
@@ -305,16 +305,16 @@ namespace DORVENEX.Common.Services
                     Title = string.Format(Resources.WishlistRenameTitleFormat, wishlist.Name),
                     Placeholder = Resources.WishlistCreatePlaceholder,
                 });
-            if (!promtResult.Ok)
+            if (!promptResult.Ok)
             {
                 return;
             }
-            if (string.IsNullOrWhiteSpace(promtResult.Value))
+            if (string.IsNullOrWhiteSpace(promptResult.Value))
             {
                 await _dialogService.ShowError(Resources.Wishlist_EmptyNameErrorMessage, Resources.Wishlist_EmptyNameErrorTitle);
                 return;
             }
-            if (wishlist.Name != promtResult.Value && !await CheckWishlistExists(promtResult.Value))
+            if (wishlist.Name != promptResult.Value && !await CheckWishlistExists(promptResult.Value))
             {
                 var call = _userService.CreateAuthCall<WishlistData>();
 
@@ -326,8 +326,8 @@ namespace DORVENEX.Common.Services
                     {
                         // saves the new name in the stored entry; the shown wishlist takes it too
                         SaveWishlistInRepository(resultWishlist);
-                        wishlist.Name = promtResult.Value;
-                        ShowToast(string.Format(Resources.Wishlist_RenamedFormat, promtResult.Value));
+                        wishlist.Name = promptResult.Value;
+                        ShowToast(string.Format(Resources.Wishlist_RenamedFormat, promptResult.Value));
                         RaiseWishListsChanged();
                     }
                     else
@@ -338,7 +338,7 @@ namespace DORVENEX.Common.Services
                 };
                 call.RestApiMethodNeededAuthentication = async (authCallData) =>
                 {
-                    return await _restWishlistService.UpdateWishlist(authCallData.AccessCode, wishlist.WishlistId, promtResult.Value);
+                    return await _restWishlistService.UpdateWishlist(authCallData.AccessCode, wishlist.WishlistId, promptResult.Value);
                 };
 
                 await _userService.EnsureAuth(call);
@@ -405,7 +405,7 @@ namespace DORVENEX.Common.Services
         private void CreateWishListAction(Func<Wishlist, Task> callback, bool showToast = true)
         {
             Device.BeginInvokeOnMainThread(async () => {
-                var promtResult = await _dialogService.Prompt(
+                var promptResult = await _dialogService.Prompt(
                     new PromptConfig<string>
                     {
                         OkText = Resources.ButtonCreateText,
@@ -415,15 +415,15 @@ namespace DORVENEX.Common.Services
                         Title = Resources.WishlistCreateTitle,
                         Placeholder = Resources.WishlistCreatePlaceholder,
                     });
-                if (!promtResult.Ok)
+                if (!promptResult.Ok)
                 {
                     return;
                 }
-                if (string.IsNullOrWhiteSpace(promtResult.Value))
+                if (string.IsNullOrWhiteSpace(promptResult.Value))
                 {
                     await _dialogService.ShowError(Resources.Wishlist_EmptyNameErrorMessage, Resources.Wishlist_EmptyNameErrorTitle);
                 }
-                else if (!await CheckWishlistExists(promtResult.Value))
+                else if (!await CheckWishlistExists(promptResult.Value))
                 {
                     var call = _userService.CreateAuthCall<WishlistData>();
 
@@ -436,7 +436,7 @@ namespace DORVENEX.Common.Services
                             SaveWishlistInRepository(wishlist);
                             if (showToast)
                             {
-                                ShowToast(string.Format(Resources.Wishlist_CreatedFormat, promtResult.Value));
+                                ShowToast(string.Format(Resources.Wishlist_CreatedFormat, promptResult.Value));
                             }
                             RaiseWishListsChanged();
                         }
@@ -448,7 +448,7 @@ namespace DORVENEX.Common.Services
                     };
                     call.RestApiMethodNeededAuthentication = async (authCallData) =>
                     {
-                        return await _restWishlistService.CreateWishlist(authCallData.AccessCode, promtResult.Value);
+                        return await _restWishlistService.CreateWishlist(authCallData.AccessCode, promptResult.Value);
                     };
 
                     await _userService.EnsureAuth(call);
@@ -589,9 +589,9 @@ namespace DORVENEX.Common.Services
             return Map(wishlistData.Wishlist);
         }
 
-        private IList<Wishlist> Map(WishlistsData wishlistData)
+        private IList<Wishlist> Map(WishlistsData wishlistsData)
         {
-            return wishlistData.Wishlists.Select(Map).ToList();
+            return wishlistsData.Wishlists.Select(Map).ToList();
         }
 
         private void ShowToast(string message)
